@@ -1,0 +1,56 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+using UnityEngine.Video;
+
+public class SmallAdItem : MonoBehaviour
+{
+    Text lbl_Title;
+    VideoPlayer m_LocalVideo;
+    VideoPlayer m_NetVideo;
+    Text lbl_PackageName;
+    SAD_CB_Info m_Info;
+
+    bool isInitRely;
+
+    private void InitRely()
+    {
+        if (isInitRely)
+            return;
+
+        isInitRely = true;
+        lbl_Title = Gutil.FindChirdInParent("lbl_Title", transform).GetComponent<Text>();
+        m_LocalVideo = Gutil.FindChirdInParent("LocalVideo", transform).GetComponent<VideoPlayer>();
+        m_NetVideo = Gutil.FindChirdInParent("NetVideo", transform).GetComponent<VideoPlayer>();
+        lbl_PackageName = Gutil.FindChirdInParent("lbl_PackageName", transform).GetComponent<Text>();
+
+        Button btn_Frame = gameObject.GetComponent<Button>();
+        btn_Frame.onClick.AddListener(OnClickAd);
+    }
+
+    public void Init()
+    {
+        InitRely();
+
+        m_Info = null;
+        if (Singleton.Instance.m_SmallAdMgr.m_WindowAD.IsLoaclAD(ref m_Info))
+        {
+            m_LocalVideo.gameObject.SetActive(true);
+            m_NetVideo.gameObject.SetActive(false);
+            m_LocalVideo.Play();
+        }
+        else
+        {
+            m_LocalVideo.gameObject.SetActive(false);
+            m_NetVideo.gameObject.SetActive(true);
+            m_NetVideo.url = Singleton.Instance.m_SmallAdMgr.m_DownLoadLogic._filePath;
+            m_NetVideo.Play();
+        }
+        lbl_PackageName.text = m_Info.productname;
+    }
+
+    private void OnClickAd()
+    {
+        Application.OpenURL(m_Info.clickurl);
+    }
+}
