@@ -74,6 +74,7 @@ public enum PrefsKey
     MobelShake = 90002,
     IsGdpr = 90003,
     IsNoAds = 90004,
+    Language = 90005,
 
 }
 

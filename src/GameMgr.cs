@@ -4,7 +4,7 @@ public class GameMgr : MonoBehaviour
 {
     private GameState gameState = GameState.Begin;
     /// <summary>
-    /// The setter only stores the state; the switch has no actions for any state.
+    /// The setter stores the state; entering Result sends WinAction once per cleared level.
     /// </summary>
     public GameState m_GameState
     {
@@ -20,6 +20,7 @@ public class GameMgr : MonoBehaviour
                 case GameState.Gaming:
                     break;
                 case GameState.Result:
+                    Singleton.Instance.m_GSdk.MyEvent("WinAction", Singleton.Instance.m_GameDataMgr.m_CurActionLevel.ToString());//过关
                     break;
             }
         }
@@ -54,7 +55,6 @@ public class GameMgr : MonoBehaviour
                 Singleton.Instance.m_SceneBuild.m_Player.OnUpdate();
                 break;
             case GameState.Result:
-                Singleton.Instance.m_GSdk.MyEvent("WinAction", Singleton.Instance.m_GameDataMgr.m_CurActionLevel.ToString());//过关
                 break;
             default:
                 break;

@@ -46,6 +46,8 @@ public class LanguageView : ViewBase
         m_LanguageUI = Gutil.InstanceGameObject(GetUIPerfabPath,Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
         btn_Ok = Gutil.FindChirdInParent("btn_Ok", m_LanguageUI.transform).GetComponent<Button>();
         btn_Ok.onClick.AddListener(OnClickOk);
+        btn_Close = Gutil.FindChirdInParent("btn_Close", m_LanguageUI.transform).GetComponent<Button>();
+        btn_Close.onClick.AddListener(OnClickClose);
         toggle_Cn = Gutil.FindChirdInParent("toggle_Cn", m_LanguageUI.transform).GetComponent<Toggle>();
         toggle_En = Gutil.FindChirdInParent("toggle_En", m_LanguageUI.transform).GetComponent<Toggle>();
         toggle_NL = Gutil.FindChirdInParent("toggle_NL", m_LanguageUI.transform).GetComponent<Toggle>();
@@ -209,8 +211,7 @@ public class LanguageView : ViewBase
         Singleton.Instance.m_UIMgr.Show(ViewName.Main, new MainView());
     }
     /// <summary>
-    /// Same steps as OnClickOk, but no listener is registered for it in Init, since btn_Close is
-    /// never looked up.
+    /// Same steps as OnClickOk; Init registers it on btn_Close.
     /// </summary>
     private void OnClickClose()
     {

@@ -12,4 +12,9 @@ public class ResultUI :MonoBehaviour
         // AniEnd is called by name 0.2 s after the clip finishes.
         Invoke("AniEnd",m_Ani["AniResult"].length+0.2f);
 	}
+
+    void AniEnd()
+    {
+        m_Ani.Stop();
+    }
 }

@@ -33,6 +33,7 @@ public class SdkView : ViewBase
 
     private void OnClickGetAd()
     {
+        Singleton.Instance.m_GSdk.AdRequest(string.Empty);
     }
 
     private void OnClickGetAdByJo()

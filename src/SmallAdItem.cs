@@ -47,10 +47,12 @@ public class SmallAdItem : MonoBehaviour
             m_NetVideo.Play();
         }
         lbl_PackageName.text = m_Info.productname;
+        Singleton.Instance.m_SmallAdMgr.m_WindowAD.PlayAD();
     }
 
     private void OnClickAd()
     {
+        Singleton.Instance.m_SmallAdMgr.m_WindowAD.ClickUrl();
         Application.OpenURL(m_Info.clickurl);
     }
 }

@@ -32,7 +32,9 @@ public class SmallAdMgr : MonoBehaviour
 
     public void Init()
     {
+        m_CurpachageName = SystemData.Instanced.m_PackageName;
         m_WindowAD.Init();
+        m_DownLoadLogic.Init("SmallAd.mp4");
     }
 
     public void StartCoroutine(Action<string> action)
