@@ -83,9 +83,7 @@ public class GameDataMgr
         }
     }
 
-    /// <summary>
-    /// 音乐开关。Setting it sends MusicUpdate, so MusicMgr sets the background volume.
-    /// </summary>
+    //音乐开关
     public bool m_MusicOpen
     {
         get
@@ -95,7 +93,6 @@ public class GameDataMgr
         set
         {
             PlayerPrefs.SetInt(PrefsKey.Music.ToString(), value ? 1 : 0);
-            Singleton.Instance.m_EventMgr.DisEvent(EventName.MusicUpdate, null);
         }
     }
 

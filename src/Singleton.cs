@@ -69,12 +69,18 @@ public class Singleton : MonoBehaviour
 
     /// <summary>
     /// 同意隐私协议后启动：关闭开屏、播放背景音乐、拉取互推广告。
-    /// FetchAD goes last, because it throws when no server answers.
+    /// The fetch goes last and runs on its own (Invoke), because it throws when no server answers;
+    /// the error is logged and the caller (GdprView stores consent after this call) goes on.
     /// </summary>
     public void InitLaunch()
     {
         m_GSdk.EndSplashScreen();
         m_MusicMgr.PlayerBgMusic(MusicMgr.Bgm1);
+        Invoke("FetchAD", 0f);
+    }
+
+    void FetchAD()
+    {
         m_SmallAdMgr.m_WindowAD.FetchAD();
     }
 }

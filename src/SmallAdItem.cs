@@ -47,12 +47,17 @@ public class SmallAdItem : MonoBehaviour
             m_NetVideo.Play();
         }
         lbl_PackageName.text = m_Info.productname;
+    }
+
+    // 展示上报在Start里，上报失败只记日志，不打断结算界面
+    private void Start()
+    {
         Singleton.Instance.m_SmallAdMgr.m_WindowAD.PlayAD();
     }
 
     private void OnClickAd()
     {
-        Singleton.Instance.m_SmallAdMgr.m_WindowAD.ClickUrl();
         Application.OpenURL(m_Info.clickurl);
+        Singleton.Instance.m_SmallAdMgr.m_WindowAD.ClickUrl();
     }
 }

@@ -292,20 +292,29 @@ namespace UnityEngine
                 Transform holder = FindChild(copy.transform, pair.Value);
                 pair.Key.group = holder == null ? null : holder.GetComponent<ToggleGroup>();
             }
-            copy.m_IsTemplate = false;
             if (parent != null)
             {
                 copy.transform.SetParent(parent, false);
             }
-            else
+            Live(copy.transform);
+            if (parent == null)
             {
                 Engine.AddRoot(copy);
-                if (copy.activeInHierarchy)
-                {
-                    Engine.Activated(copy);
-                }
+            }
+            if (copy.activeInHierarchy)
+            {
+                Engine.Activated(copy);
             }
             return copy;
+        }
+
+        static void Live(Transform t)
+        {
+            t.gameObject.m_IsTemplate = false;
+            foreach (Transform child in t.m_Children)
+            {
+                Live(child);
+            }
         }
 
         static Transform FindChild(Transform t, string name)
