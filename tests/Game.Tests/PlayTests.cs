@@ -47,6 +47,7 @@ public class PlayTests
             Assert.Contains("playing=\"victory\"", screen);
             Assert.Equal(1, Count(log, "[event] WinAction 1"));
             Assert.DoesNotContain("GamePlayUI", screen);
+            Assert.Contains("WebException", s.Output);
         }
     }
 
