@@ -43,6 +43,7 @@ public class PlayTests
             Assert.Contains("ResultUI", screen);
             Assert.Contains("lbl_ActionLevel \"Level 1\"", screen);
             Assert.Contains("LocalVideo [video playing]", screen);
+            Assert.Contains("ComplateEffect texture=2048x2048", screen);
             Assert.Contains("lbl_PackageName \"Mr.Cannon\"", screen);
             Assert.Contains("playing=\"victory\"", screen);
             Assert.Equal(1, Count(log, "[event] WinAction 1"));
