@@ -3,12 +3,6 @@ using Xunit;
 
 public class MenuTests
 {
-    static readonly string[] s_GmCode =
-    {
-        "tap btn_Left", "tap btn_Left", "tap btn_Left", "tap btn_Right", "tap btn_Right", "tap btn_Right",
-        "tap btn_Left", "tap btn_Left", "tap btn_Left", "tap btn_Right", "tap btn_Right", "tap btn_Right"
-    };
-
     [Fact]
     public void ConsentNeedsBothBoxesShowsThePolicyAndReopensFromSettings()
     {
@@ -129,11 +123,11 @@ public class MenuTests
             s.Run("tap btn_Left", "tap btn_Right", "tap btn_Left", "tap btn_Left", "tap btn_Left", "tap btn_Right", "tap btn_Right", "tap btn_Right", "tap btn_Left", "tap btn_Left", "tap btn_Left", "tap btn_Right");
             Assert.DoesNotContain("btn_Change", s.Show());
             s.Run("wait 2.1");
-            s.Run(s_GmCode[0], s_GmCode[1], s_GmCode[2], s_GmCode[3], s_GmCode[4], s_GmCode[5], "wait 2.1");
-            s.Run(s_GmCode[6], s_GmCode[7], s_GmCode[8], s_GmCode[9], s_GmCode[10], s_GmCode[11]);
+            s.Run(Session.GmCode[0], Session.GmCode[1], Session.GmCode[2], Session.GmCode[3], Session.GmCode[4], Session.GmCode[5], "wait 2.1");
+            s.Run(Session.GmCode[6], Session.GmCode[7], Session.GmCode[8], Session.GmCode[9], Session.GmCode[10], Session.GmCode[11]);
             Assert.DoesNotContain("btn_Change", s.Show());
             s.Run("wait 2.1");
-            s.Run(s_GmCode);
+            s.Run(Session.GmCode);
             Assert.Contains("btn_Change [button]", s.Show());
 
             s.Run("type InputAction 5", "tap btn_Change");

@@ -5,17 +5,11 @@ using Xunit;
 
 public class PlayTests
 {
-    static readonly string[] s_GmCode =
-    {
-        "tap btn_Left", "tap btn_Left", "tap btn_Left", "tap btn_Right", "tap btn_Right", "tap btn_Right",
-        "tap btn_Left", "tap btn_Left", "tap btn_Left", "tap btn_Right", "tap btn_Right", "tap btn_Right"
-    };
-
     static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
 
     static void GoToLevel(Session s, int level)
     {
-        s.Run(s_GmCode);
+        s.Run(Session.GmCode);
         s.Run("type InputAction " + level, "tap btn_Change", "wait 0.2");
     }
 

@@ -14,6 +14,15 @@ public sealed class Session : IDisposable
     readonly StringWriter m_Out = new StringWriter();
     public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
+    /// <summary>
+    /// The taps on the main menu's hidden corners that reveal the test panel.
+    /// </summary>
+    public static readonly string[] GmCode =
+    {
+        "tap btn_Left", "tap btn_Left", "tap btn_Left", "tap btn_Right", "tap btn_Right", "tap btn_Right",
+        "tap btn_Left", "tap btn_Left", "tap btn_Left", "tap btn_Right", "tap btn_Right", "tap btn_Right"
+    };
+
     public Session(string lang = "ja_JP.UTF-8")
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
