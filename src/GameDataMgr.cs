@@ -49,11 +49,11 @@ public class GameDataMgr
     {
         get
         {
-            return PlayerPrefs.GetInt(PrefsKey.IsNoAds.ToString(), 0) == 1;
+            return GetBool(PrefsKey.IsNoAds, false);
         }
         set
         {
-            PlayerPrefs.SetInt(PrefsKey.IsNoAds.ToString(), value ? 1 : 0);
+            SetBool(PrefsKey.IsNoAds, value);
         }
     }
 
@@ -62,11 +62,11 @@ public class GameDataMgr
     {
         get
         {
-            return PlayerPrefs.GetInt(PrefsKey.IsGdpr.ToString(), 0) == 1;
+            return GetBool(PrefsKey.IsGdpr, false);
         }
         set
         {
-            PlayerPrefs.SetInt(PrefsKey.IsGdpr.ToString(), value ? 1 : 0);
+            SetBool(PrefsKey.IsGdpr, value);
         }
     }
 
@@ -75,11 +75,11 @@ public class GameDataMgr
     {
         get
         {
-            return PlayerPrefs.GetInt(PrefsKey.Sound.ToString(), 1) == 1;
+            return GetBool(PrefsKey.Sound, true);
         }
         set
         {
-            PlayerPrefs.SetInt(PrefsKey.Sound.ToString(), value ? 1 : 0);
+            SetBool(PrefsKey.Sound, value);
         }
     }
 
@@ -88,11 +88,11 @@ public class GameDataMgr
     {
         get
         {
-            return PlayerPrefs.GetInt(PrefsKey.Music.ToString(), 1) == 1;
+            return GetBool(PrefsKey.Music, true);
         }
         set
         {
-            PlayerPrefs.SetInt(PrefsKey.Music.ToString(), value ? 1 : 0);
+            SetBool(PrefsKey.Music, value);
         }
     }
 
@@ -101,11 +101,22 @@ public class GameDataMgr
     {
         get
         {
-            return PlayerPrefs.GetInt(PrefsKey.MobelShake.ToString(), 1) == 1;
+            return GetBool(PrefsKey.MobelShake, true);
         }
         set
         {
-            PlayerPrefs.SetInt(PrefsKey.MobelShake.ToString(), value ? 1 : 0);
+            SetBool(PrefsKey.MobelShake, value);
         }
+    }
+
+    // bool 存为 1/0
+    private static bool GetBool(PrefsKey key, bool defaultValue)
+    {
+        return PlayerPrefs.GetInt(key.ToString(), defaultValue ? 1 : 0) == 1;
+    }
+
+    private static void SetBool(PrefsKey key, bool value)
+    {
+        PlayerPrefs.SetInt(key.ToString(), value ? 1 : 0);
     }
 }

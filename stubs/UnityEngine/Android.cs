@@ -13,7 +13,7 @@ namespace UnityEngine
         public AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         static Dictionary<string, Type> s_Classes = new Dictionary<string, Type>
         {
@@ -23,12 +23,6 @@ namespace UnityEngine
 
         internal object m_Target;
         internal Type m_Class;
-
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            m_Class = ClassFor(className);
-            m_Target = Activator.CreateInstance(m_Class, args);
-        }
 
         internal AndroidJavaObject(object target)
         {
@@ -100,8 +94,6 @@ namespace UnityEngine
             }
             return (T)value;
         }
-
-        public void Dispose() { }
 
         public override string ToString() { return "AndroidJavaObject(" + m_Class.Name + ")"; }
     }

@@ -37,17 +37,12 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return Alive(o); }
         public override string ToString() { return m_Name + " (" + GetType().Name + ")"; }
 
-        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        /// <summary>
+        /// Builds a copy of a prefab loaded from Resources under the parent.
+        /// </summary>
+        public static GameObject Instantiate(GameObject original, Transform parent)
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = Prefab.Clone(source, parent);
-            if (original is GameObject)
-            {
-                return copy as T;
-            }
-            return copy.GetComponent(original.GetType()) as T;
+            return Prefab.Clone(original, parent);
         }
 
         public static void Destroy(Object obj, float t = 0f)
@@ -280,19 +275,8 @@ namespace UnityEngine
     public class Coroutine
     {
         internal MonoBehaviour m_Owner;
-        internal Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal IEnumerator m_Routine;
         internal object m_Waiting;
-        internal bool m_Done;
-    }
-
-    public class WaitForSeconds
-    {
-        internal float m_Seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            m_Seconds = seconds;
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -301,10 +285,8 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+        public void CancelInvoke() { Engine.CancelInvoke(this); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -366,7 +348,6 @@ namespace UnityEngine
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
         public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 
         public Quaternion rotation
@@ -397,7 +378,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -410,10 +390,5 @@ namespace UnityEngine
     public class RangeAttribute : Attribute
     {
         public RangeAttribute(float min, float max) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute
-    {
     }
 }

@@ -59,7 +59,6 @@ namespace UnityEngine
             s_PendingScene = null;
             QuitRequested = false;
             Time.s_Time = 0;
-            Time.s_FrameCount = 0;
             Input.s_Frames.Clear();
             Input.s_Current = new Touch[0];
             Physics.s_Pairs.Clear();
@@ -100,7 +99,6 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
-            Time.s_FrameCount++;
             Time.s_Time += Time.deltaTime;
             if (s_PendingScene != null)
             {
@@ -308,9 +306,9 @@ namespace UnityEngine
             s_Invokes.Add(new InvokeData { m_Target = b, m_Method = method, m_Due = Time.time + time, m_Rate = rate });
         }
 
-        internal static void CancelInvoke(MonoBehaviour b, string method)
+        internal static void CancelInvoke(MonoBehaviour b)
         {
-            s_Invokes.RemoveAll(i => i.m_Target == b && (method == null || i.m_Method == method));
+            s_Invokes.RemoveAll(i => i.m_Target == b);
         }
 
         static void RunInvokes()
@@ -343,8 +341,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { m_Owner = owner };
-            co.m_Stack.Push(routine);
+            Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine };
             if (!Step(co))
             {
                 s_Coroutines.Add(co);
@@ -352,48 +349,23 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            s_Coroutines.RemoveAll(c => c.m_Owner == owner);
-        }
-
         /// <summary>
         /// Runs a coroutine to its next yield; true when it has finished.
         /// </summary>
         static bool Step(Coroutine co)
         {
-            while (co.m_Stack.Count > 0)
+            try
             {
-                IEnumerator top = co.m_Stack.Peek();
-                bool moved;
-                try
+                if (co.m_Routine.MoveNext())
                 {
-                    moved = top.MoveNext();
+                    co.m_Waiting = co.m_Routine.Current;
+                    return false;
                 }
-                catch (Exception ex)
-                {
-                    Debug.LogException(ex);
-                    break;
-                }
-                if (!moved)
-                {
-                    co.m_Stack.Pop();
-                    continue;
-                }
-                object current = top.Current;
-                if (current is IEnumerator)
-                {
-                    co.m_Stack.Push((IEnumerator)current);
-                    continue;
-                }
-                if (current is WaitForSeconds)
-                {
-                    current = Time.time + ((WaitForSeconds)current).m_Seconds;
-                }
-                co.m_Waiting = current;
-                return false;
             }
-            co.m_Done = true;
+            catch (Exception ex)
+            {
+                Debug.LogException(ex);
+            }
             return true;
         }
 
@@ -408,14 +380,6 @@ namespace UnityEngine
                 }
                 AsyncOperation op = co.m_Waiting as AsyncOperation;
                 if (op != null && !op.Settle())
-                {
-                    continue;
-                }
-                if (co.m_Waiting is float && (float)co.m_Waiting > Time.time + 1e-4f)
-                {
-                    continue;
-                }
-                if (co.m_Waiting is Coroutine && !((Coroutine)co.m_Waiting).m_Done)
                 {
                     continue;
                 }
@@ -524,12 +488,9 @@ namespace UnityEngine
     public static class Time
     {
         internal static float s_Time;
-        internal static int s_FrameCount;
 
         public static float deltaTime { get { return 1f / 60f; } }
-        public static float fixedDeltaTime { get { return 1f / 60f; } }
         public static float time { get { return s_Time; } }
-        public static int frameCount { get { return s_FrameCount; } }
     }
 
     public class AsyncOperation

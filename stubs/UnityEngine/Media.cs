@@ -64,7 +64,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial;
 
         public Material material
@@ -161,7 +160,6 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        public string name;
         public float length;
     }
 
@@ -181,7 +179,7 @@ namespace UnityEngine
                 foreach (string piece in value.Split(';', ','))
                 {
                     string[] p = piece.Split(':');
-                    m_Clips[p[0]] = new AnimationState { name = p[0], length = float.Parse(p[1], CultureInfo.InvariantCulture) };
+                    m_Clips[p[0]] = new AnimationState { length = float.Parse(p[1], CultureInfo.InvariantCulture) };
                 }
             }
         }
@@ -219,15 +217,9 @@ namespace UnityEngine
 
 namespace UnityEngine.Video
 {
-    public class VideoClip : Object
-    {
-    }
-
     public class VideoPlayer : Behaviour
     {
         public string url;
-        public VideoClip clip;
-        public bool isLooping = true;
         bool m_Playing;
 
         public bool isPlaying { get { return m_Playing && isActiveAndEnabled; } }

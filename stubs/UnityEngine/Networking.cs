@@ -39,8 +39,6 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest { m_Url = uri }; }
 
-        public string url { get { return m_Url; } }
-        public long responseCode { get { return m_ResponseCode; } }
         public string error { get { return m_Error; } }
         public bool isNetworkError { get { return m_NetworkError; } }
         public bool isHttpError { get { return m_ResponseCode >= 400; } }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
 
         public Rigidbody attachedRigidbody
@@ -26,7 +25,7 @@ namespace UnityEngine
             }
         }
 
-        internal bool Live { get { return enabled && !m_Destroyed && gameObject.activeInHierarchy; } }
+        internal bool Live { get { return !m_Destroyed && gameObject.activeInHierarchy; } }
 
         internal virtual Vector3 Center { get { return Vector3.zero; } }
         internal virtual Vector3 Size { get { return Vector3.zero; } }
@@ -61,15 +60,12 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool isKinematic;
-        public bool useGravity = true;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider.transform; } }
-        public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
     }
 
@@ -95,7 +91,7 @@ namespace UnityEngine
                 float t;
                 if (Segment(a - c.Center, b - c.Center, c.Size * 0.5f, out t))
                 {
-                    hits.Add(new RaycastHit { collider = c, point = origin + (end - origin) * t, distance = maxDistance * t });
+                    hits.Add(new RaycastHit { collider = c, distance = maxDistance * t });
                 }
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
@@ -153,17 +149,18 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                Rigidbody body = a.attachedRigidbody;
                 Vector3 minA, maxA;
                 a.WorldBox(out minA, out maxA);
                 foreach (Collider b in all)
                 {
-                    if (b == a || !b.Live || (!a.isTrigger && !b.isTrigger) || b.attachedRigidbody == a.attachedRigidbody)
+                    if (b == a || !b.Live || (!a.isTrigger && !b.isTrigger))
                     {
                         continue;
                     }
                     Vector3 minB, maxB;
                     b.WorldBox(out minB, out maxB);
-                    if (Overlap(minA, maxA, minB, maxB))
+                    if (Overlap(minA, maxA, minB, maxB) && b.attachedRigidbody != body)
                     {
                         Tuple<object, object> key = Key(a, b);
                         if (now.Add(key) && !s_Pairs.Contains(key))
@@ -199,12 +196,11 @@ namespace UnityEngine
 
     public class Collider2D : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
         public Vector2 offset;
         public Vector2 size = new Vector2(1, 1);
 
-        internal bool Live { get { return enabled && !m_Destroyed && gameObject.activeInHierarchy; } }
+        internal bool Live { get { return !m_Destroyed && gameObject.activeInHierarchy; } }
 
         internal bool Overlaps(Collider2D other)
         {

@@ -21,7 +21,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
 
         public static void LogException(Exception ex)
@@ -194,11 +193,8 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
 
         public static void DeleteAll()
         {
@@ -261,7 +257,6 @@ namespace UnityEngine
     {
         public TouchPhase phase { get; set; }
         public Vector2 position { get; set; }
-        public int fingerId { get; set; }
     }
 
     public static class Input

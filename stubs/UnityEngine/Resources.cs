@@ -194,13 +194,7 @@ namespace UnityEngine
                 }
             }
             Node node = new Node { m_Name = tokens[0] };
-            // A name with spaces runs on until the first component or setting.
-            int k = 1;
-            while (k < tokens.Count && !tokens[k].Contains("=") && FindType(Head(tokens[k])) == null)
-            {
-                node.m_Name += " " + tokens[k++];
-            }
-            for (; k < tokens.Count; k++)
+            for (int k = 1; k < tokens.Count; k++)
             {
                 string token = tokens[k];
                 int paren = token.IndexOf('(');
@@ -279,13 +273,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Builds fresh objects from a template's text (or copies a live object), then wakes them
-        /// under the parent, as Instantiate does.
+        /// Builds fresh objects from a template's text, then wakes them under the parent, as
+        /// Instantiate does.
         /// </summary>
         internal static GameObject Clone(GameObject source, Transform parent)
         {
             List<KeyValuePair<Toggle, string>> groups = new List<KeyValuePair<Toggle, string>>();
-            GameObject copy = source.m_Node != null ? Build(source.m_Node, groups) : Copy(source);
+            GameObject copy = Build(source.m_Node, groups);
             copy.name = source.name + "(Clone)";
             foreach (KeyValuePair<Toggle, string> pair in groups)
             {
@@ -375,48 +369,6 @@ namespace UnityEngine
             return go;
         }
 
-        static GameObject Copy(GameObject source)
-        {
-            GameObject go = new GameObject(source.name, true);
-            go.m_ActiveSelf = source.m_ActiveSelf;
-            go.tag = source.tag;
-            go.layer = source.layer;
-            if (source.transform is RectTransform)
-            {
-                go.UseRectTransform();
-            }
-            go.transform.localPosition = source.transform.localPosition;
-            go.transform.localRotation = source.transform.localRotation;
-            go.transform.localScale = source.transform.localScale;
-            foreach (Component c in source.m_Components)
-            {
-                if (c is Transform)
-                {
-                    continue;
-                }
-                Component copy = go.AddComponentRaw(c.GetType());
-                // Plain values are copied; references, lists and events stay the copy's own.
-                for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (f.FieldType.IsValueType || f.FieldType == typeof(string))
-                        {
-                            if (f.Name != "m_Awoken" && f.Name != "m_Started")
-                            {
-                                f.SetValue(copy, f.GetValue(c));
-                            }
-                        }
-                    }
-                }
-            }
-            foreach (Transform child in source.transform.m_Children)
-            {
-                Copy(child.gameObject).transform.SetParent(go.transform, false);
-            }
-            return go;
-        }
-
         static void Set(Component c, string name, string value)
         {
             Type type = c.GetType();
@@ -478,11 +430,6 @@ namespace UnityEngine
         {
             return (ScriptableObject)Activator.CreateInstance(type);
         }
-
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
     }
 
     public class Texture : Object
@@ -496,7 +443,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Vector2 mainTextureScale = new Vector2(1, 1);
-        public Color color = Color.white;
     }
 
     public class AudioClip : Object

@@ -16,8 +16,6 @@ namespace UnityEngine.Events
         List<UnityAction> m_Listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_Listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
 
         public void Invoke()
         {
@@ -33,8 +31,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { m_Listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Listeners.Remove(call); }
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -59,8 +55,6 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData() { }
-        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public enum EventTriggerType
@@ -237,9 +231,7 @@ namespace UnityEngine.UI
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
         public Color32 color;
-        public Vector2 uv0;
     }
 
     public class VertexHelper
