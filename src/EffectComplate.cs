@@ -16,6 +16,7 @@ public class EffectComplate : MonoBehaviour
 
     private void OnDestroy() {
         m_Camera.targetTexture = null;
+        Destroy(m_Render);
         m_Render = null;
     }
 

@@ -97,7 +97,8 @@ public class EffectMgr
         if (effectName == "EnemyHitEffect")
         {
             // Takes the front pooled instance. The pool only grows through the timer callback
-            // below.
+            // below; instances destroyed with their parent meanwhile are dropped first.
+            m_ListEffectCatch.RemoveAll(item => item == null);
             if (m_ListEffectCatch.Count > 0)
             {
                 effect = m_ListEffectCatch[0];

@@ -79,10 +79,12 @@ public class EventMgr
     {
         if (m_DicEvent.ContainsKey(eventName))
         {
-            // The key and Count are rechecked on each pass because a callback may remove listeners
-            // during dispatch. Removing an earlier entry shifts the indexes.
-            for (int i = 0; m_DicEvent.ContainsKey(eventName) && i < m_DicEvent[eventName].Count; i++)
-                m_DicEvent[eventName][i]((int)eventName, param);
+            // Walks a copy because a callback may remove listeners during dispatch; a listener
+            // removed before its turn is skipped.
+            List<EventCallBack> calls = new List<EventCallBack>(m_DicEvent[eventName]);
+            for (int i = 0; i < calls.Count; i++)
+                if (m_DicEvent.ContainsKey(eventName) && m_DicEvent[eventName].Contains(calls[i]))
+                    calls[i]((int)eventName, param);
         }
     }
 }

@@ -24,6 +24,7 @@ public class GL_ServerCommunication
         StreamWriter writer = new StreamWriter(httpWebRequest.GetRequestStream(), Encoding.ASCII);
         writer.Write(postDataJson);
         writer.Flush();
+        writer.Close();
         HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
         string encoding = httpWebResponse.ContentEncoding;
 
@@ -34,6 +35,8 @@ public class GL_ServerCommunication
 
         StreamReader reader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.GetEncoding(encoding));
         string str = reader.ReadToEnd();
+        reader.Close();
+        httpWebResponse.Close();
 
         ParseCallBack(str, type, action);
     }

@@ -38,7 +38,7 @@ public class GL_WindowAD
     {
         if (Gutil.IsInternet() && _networkADInof != null)
         {
-            info = _curADInfo = selectInfo;
+            info = _curADInfo = _networkADInof;
             return false;
         }
         else
@@ -51,14 +51,16 @@ public class GL_WindowAD
     public void PlayAD()
     {
         SAD_Report_Info info = new SAD_Report_Info();
-
+        info.adid = _curADInfo.identifier;
+        info.eventtype = 1;//展示
         ReportAD(info);
     }
 
     public void ClickUrl()
     {
         SAD_Report_Info info = new SAD_Report_Info();
-
+        info.adid = _curADInfo.identifier;
+        info.eventtype = 2;//点击
         ReportAD(info);
     }
 
@@ -91,7 +93,9 @@ public class GL_WindowAD
     {
         _reportList.Add(info);
 
-        string str = JsonUtility.ToJson(_reportList);
+        SAD_Report_Infos infos = new SAD_Report_Infos();
+        infos.datas = _reportList.ToArray();
+        string str = JsonUtility.ToJson(infos);
         byte[] b = Encoding.Default.GetBytes(str);
         Base64Encoder encoder = new Base64Encoder();
         string dataStr = encoder.GetEncoded(b);
@@ -119,7 +123,10 @@ public class GL_WindowAD
                 selectInfo = adLists.datas[i];
             }
         }
-        
+        //没有本游戏要推的广告
+        if (selectInfo == null)
+            return;
+
         if(Singleton.Instance.m_SmallAdMgr._windowsADIdentifier == selectInfo.identifier && Singleton.Instance.m_SmallAdMgr.m_DownLoadLogic.IsFileExist())
         {
             _networkADInof = selectInfo;

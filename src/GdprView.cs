@@ -70,7 +70,6 @@ public class GdprView : ViewBase
 
     private void OnClickBack() {
         Singleton.Instance.m_MusicMgr.PlayerSoundNormal();
-        Singleton.Instance.m_MusicMgr.PlayerSoundNormal();
 
         m_Page2.SetActive(false);
         m_Page1.SetActive(true);
@@ -78,7 +77,6 @@ public class GdprView : ViewBase
     }
 
     private void OnClickPlay() {
-        Singleton.Instance.m_MusicMgr.PlayerSoundNormal();
         Singleton.Instance.m_MusicMgr.PlayerSoundNormal();
 
         Singleton.Instance.m_UIMgr.CloseView(ViewName.Gdpr);

@@ -99,6 +99,7 @@ public class MusicMgr : MonoBehaviour
         if (myClip == null)
         {
             Debug.Log("<color=#0037FF>Clip</color>" + sound + " Not found");
+            Object.Destroy(gameObject);
             return;
         }
         source.volume = soundValue;
@@ -115,7 +116,8 @@ public class MusicMgr : MonoBehaviour
     public AudioSource PlaySound(string sound,bool isLoop = false, float soundValue = 1f)
     {
         // Returns the source so the caller can stop a looping sound. Returns null when sounds are
-        // off or the clip is missing. Nothing here destroys the object.
+        // off or the clip is missing (the temporary object is then destroyed); otherwise nothing
+        // here destroys the object.
         if (!Singleton.Instance.m_GameDataMgr.m_SoundOpen)
             return null;
         GameObject gameObject = new GameObject("AudioSource");
@@ -124,6 +126,7 @@ public class MusicMgr : MonoBehaviour
         if (myClip == null)
         {
             Debug.Log("<color=#0037FF>Clip</color>" + sound + " Not found");
+            Object.Destroy(gameObject);
             return null;
         }
         source.volume = soundValue;

@@ -221,13 +221,13 @@ public class Player : MonoBehaviour
                             if (!item.isCut)
                             {
                                 cutIndex++;
+                                // A cut sound plays on every ninth new cut.
+                                if (cutIndex % 9 == 0)
+                                {
+                                    item.Play();
+                                }
                             }
                             item.Cut(i);
-                            // A cut sound plays whenever cutIndex is a multiple of 9.
-                            if (cutIndex % 9 == 0)
-                            {
-                                item.Play();
-                            }
                             // Keeps the cut effect and vibration on for 0.2 s after the last hit.
                             effectTimer = effectContinueTime;
                         }

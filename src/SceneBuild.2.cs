@@ -92,7 +92,7 @@ public class SceneBuild : MonoBehaviour
         {
             if (SceneManager.GetActiveScene().name == "StartUp_02")
             {
-                BuildAction();
+                SceneManager_SceneLoaded(SceneManager.GetActiveScene(), LoadSceneMode.Single);
             }
             else
             {
@@ -103,7 +103,7 @@ public class SceneBuild : MonoBehaviour
         {
             if (SceneManager.GetActiveScene().name == "StartUp")
             {
-                BuildAction();
+                SceneManager_SceneLoaded(SceneManager.GetActiveScene(), LoadSceneMode.Single);
             }
             else
             {
@@ -113,8 +113,8 @@ public class SceneBuild : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs after any scene load, so the level must already be parsed; levels taller than 25 rows
-    /// get the faster player speed.
+    /// Runs after any scene load, and from Init when the level's scene is already active, so the
+    /// level must already be parsed; levels taller than 25 rows get the faster player speed.
     /// </summary>
     private void SceneManager_SceneLoaded(Scene arg0, LoadSceneMode arg1)
     {
@@ -280,8 +280,8 @@ public class SceneBuild : MonoBehaviour
 
     /// <summary>
     /// Picks random wall cells as flat indices: key 1 for barrels and key 2 for boxes. Random.Range
-    /// with int bounds excludes the maximum, so the last wall in the list is never chosen, and an
-    /// empty list throws.
+    /// with int bounds excludes the maximum, so any wall in the list may be chosen, and an empty
+    /// list throws.
     /// </summary>
     Dictionary<int, List<int>> GetBucketNum()
     {
@@ -306,22 +306,22 @@ public class SceneBuild : MonoBehaviour
         // duplicates are still possible.
         if (listAction.Count <= 9 && listAction[0].Count <= 8)
         {
-            int box1 = arrayList[Random.Range(0, arrayList.Count - 1)];
+            int box1 = arrayList[Random.Range(0, arrayList.Count)];
             bucketDic.Add(1, new List<int>() { box1 });
 
 
-            int box2 = arrayList[Random.Range(0, arrayList.Count - 1)];
+            int box2 = arrayList[Random.Range(0, arrayList.Count)];
             if (box2 == box1)
             {
-                box2 = arrayList[Random.Range(0, arrayList.Count - 1)];
+                box2 = arrayList[Random.Range(0, arrayList.Count)];
             }
             bucketDic.Add(2, new List<int>() { box2 });
 
 
-            int boxPoint = arrayList[Random.Range(0, arrayList.Count - 1)];
+            int boxPoint = arrayList[Random.Range(0, arrayList.Count)];
             if (boxPoint == box1)
             {
-                boxPoint = arrayList[Random.Range(0, arrayList.Count - 1)];
+                boxPoint = arrayList[Random.Range(0, arrayList.Count)];
             }
 
 
@@ -329,13 +329,13 @@ public class SceneBuild : MonoBehaviour
         }
         else
         {
-            int box1 = arrayList[Random.Range(0, arrayList.Count - 1)];
+            int box1 = arrayList[Random.Range(0, arrayList.Count)];
             bucketDic.Add(1, new List<int>() { box1 });
 
-            int bucketPoint = arrayList[Random.Range(0, arrayList.Count - 1)];
+            int bucketPoint = arrayList[Random.Range(0, arrayList.Count)];
             if (bucketPoint == box1)
             {
-                bucketPoint = arrayList[Random.Range(0, arrayList.Count - 1)];
+                bucketPoint = arrayList[Random.Range(0, arrayList.Count)];
             }
 
             bucketDic[1].Add(bucketPoint);
@@ -350,7 +350,7 @@ public class SceneBuild : MonoBehaviour
 
             for (int i = 0; i < boxPointNum; i++)
             {
-                int boxPoint = arrayList[Random.Range(0, arrayList.Count - 1)];
+                int boxPoint = arrayList[Random.Range(0, arrayList.Count)];
                 if (bucketDic.ContainsKey(2))
                 {
                     bucketDic[2].Add(boxPoint);

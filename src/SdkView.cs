@@ -27,7 +27,7 @@ public class SdkView : ViewBase
         btn_Close = Gutil.FindChirdInParent("btn_Close", m_SdkView.transform).GetComponent<Button>();
         btn_Close.onClick.AddListener(OnClickClose);
         lbl_Param = Gutil.FindChirdInParent("lbl_Ads", m_SdkView.transform).GetComponent<Text>();
-        // This listener is removed in OnClickClose, not in Exit.
+        // This listener is removed in Exit, however the view is closed.
         Singleton.Instance.m_EventMgr.AddEvent(EventName.AdMoiveEnd, SdkCallBack);
     }
 
@@ -45,7 +45,7 @@ public class SdkView : ViewBase
     }
     private void OnClickClose()
     {
-        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.AdMoiveEnd, SdkCallBack);
+        Singleton.Instance.m_UIMgr.CloseView(ViewName.GM);
     }
 
     private void OnClickIsHaveAds()
@@ -57,7 +57,7 @@ public class SdkView : ViewBase
     public override void Exit()
     {
         Object.Destroy(m_SdkView);
-        
+        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.AdMoiveEnd, SdkCallBack);
     }
 
     public void SdkCallBack(int id, object param)

@@ -98,10 +98,10 @@ app.MapPost("/support/events/ad/report", async (HttpRequest request) =>
     }
     lock (gate)
     {
-        // A JSON array of SAD_Report_Info; a single object is kept as one report.
-        if (body is JsonArray)
+        // SAD_Report_Infos: {"datas":[SAD_Report_Info, ...]}; any other object is kept as one report.
+        if (body is JsonObject && body["datas"] is JsonArray)
         {
-            foreach (JsonNode r in body.AsArray())
+            foreach (JsonNode r in body["datas"].AsArray())
             {
                 reports.Add(r == null ? null : r.DeepClone());
             }

@@ -412,9 +412,13 @@ namespace UnityEngine
                         {
                             DestroyNow((GameObject)pair.Key);
                         }
-                        else
+                        else if (pair.Key is Component)
                         {
                             DestroyComponent((Component)pair.Key);
+                        }
+                        else
+                        {
+                            pair.Key.m_Destroyed = true;
                         }
                     }
                 }

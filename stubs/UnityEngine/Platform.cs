@@ -217,8 +217,15 @@ namespace UnityEngine
             Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping
         };
 
+        /// <summary>
+        /// As in Unity, a top-level list or array is not serialized and gives an empty object.
+        /// </summary>
         public static string ToJson(object obj)
         {
+            if (obj is System.Collections.ICollection)
+            {
+                return "{}";
+            }
             return obj == null ? string.Empty : JsonSerializer.Serialize(obj, obj.GetType(), s_Options);
         }
 

@@ -82,12 +82,21 @@ public class ServerTests : IClassFixture<ServerFixture>
             Assert.Contains("lbl_PackageName \"Placeholder Ball Demo\"", screen);
             string log = s.Run("tap SmallAd(Clone)");
             Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=normerio.ballblast.cannon.fireup", log);
-            Assert.Contains("\"appid\":\"com.example.mazegame\"", m_Server.State());
+            string state = m_Server.State();
+            Assert.Contains("\"adid\":\"standin-ad-0001\",\"appid\":\"com.example.mazegame\",\"eventtype\":1", state);
+            Assert.Contains("\"adid\":\"standin-ad-0001\",\"appid\":\"com.example.mazegame\",\"eventtype\":2", state);
 
             log = s.Restart();
             Assert.DoesNotContain("~~~广告视频下载成功", log);
             Assert.Contains("FetchAD", log);
-            Assert.NotNull(Singleton.Instance.m_SmallAdMgr.m_WindowAD._networkADInof);
+            GL_WindowAD ad = Singleton.Instance.m_SmallAdMgr.m_WindowAD;
+            Assert.NotNull(ad._networkADInof);
+
+            // A later ad still downloading: the downloaded one is shown meanwhile.
+            ad.CB_FetchAD("{\"datas\":[{\"identifier\":\"later-ad\",\"productid\":\"normerio.bump.ball.thunder.color\",\"mediaurl\":\"http://game-server.example/media/later.mp4\"}]}");
+            SAD_CB_Info info = null;
+            Assert.False(ad.IsLoaclAD(ref info));
+            Assert.Equal(video, info.mediaurl);
         }
     }
 
@@ -161,6 +170,19 @@ public class AdTests
     }
 
     [Fact]
+    public void AFetchedListWithoutTheGamesProductKeepsTheBuiltInAd()
+    {
+        using (Session s = new Session())
+        {
+            GL_WindowAD ad = Singleton.Instance.m_SmallAdMgr.m_WindowAD;
+            ad.CB_FetchAD("{\"datas\":[{\"identifier\":\"other-ad\",\"productid\":\"other.game\",\"mediaurl\":\"http://game-server.example/other.mp4\"}]}");
+            SAD_CB_Info info = null;
+            Assert.True(ad.IsLoaclAD(ref info));
+            Assert.Equal("Mr.Cannon", info.productname);
+        }
+    }
+
+    [Fact]
     public void AdTestScreenShowsAvailabilityCompletionAndStopsListeningWhenClosed()
     {
         using (Session s = new Session())
@@ -173,8 +195,17 @@ public class AdTests
             string log = s.Run("tap btn_GetAds");
             Assert.Contains("onAdAvailable---{\"adSite\":\"\",\"adReqTime\":0}", log);
 
-            s.Run("tap btn_IsHaveAds", "tap btn_Close", "tap btn_ShowAd");
-            Assert.Contains("lbl_Ads \"Ads == True\"", s.Show());
+            s.Run("tap btn_IsHaveAds");
+            UnityEngine.UI.Text label = GameObject.Find("lbl_Ads").GetComponent<UnityEngine.UI.Text>();
+            Singleton.Instance.m_UIMgr.CloseView(ViewName.GM);
+            Singleton.Instance.m_GSdk.DisplayAd(string.Empty);
+            s.Run("wait 0.1");
+            Assert.Equal("Ads == True", label.text);
+            Assert.DoesNotContain("lbl_Ads", s.Show());
+
+            Singleton.Instance.m_UIMgr.Show(ViewName.GM, new SdkView());
+            s.Run("tap btn_Close");
+            Assert.DoesNotContain("lbl_Ads", s.Show());
         }
     }
 }

@@ -146,7 +146,32 @@ public class ComponentTests
             Assert.Equal(10000f, hit.transform.localPosition.x);
             Assert.Same(hit, EffectMgr.Instance.ShowEffectOut("EnemyHitEffect", parent, Vector3.zero, red));
             Assert.True(hit.activeSelf);
+
+            // A pooled effect destroyed with its level is not handed out again.
+            Engine.RunFrames(40);
+            Object.Destroy(root);
+            Engine.RunFrames(1);
+            GameObject level = new GameObject("Level");
+            GameObject wall = new GameObject("Wall");
+            wall.transform.SetParent(level.transform);
+            GameObject next = EffectMgr.Instance.ShowEffectOut("EnemyHitEffect", wall, Vector3.zero, red);
+            Assert.False(next == null);
+            Assert.Equal(level.transform, next.transform.parent);
         }
+    }
+
+    [Fact]
+    public void EventListenerThatRemovesItselfLetsTheNextOneRun()
+    {
+        EventMgr events = new EventMgr();
+        List<string> heard = new List<string>();
+        EventMgr.EventCallBack once = null;
+        once = (id, param) => { heard.Add("once"); events.RemoveEvent(EventName.AdClose, once); };
+        events.AddEvent(EventName.AdClose, once);
+        events.AddEvent(EventName.AdClose, (id, param) => heard.Add("next"));
+        events.DisEvent(EventName.AdClose, null);
+        events.DisEvent(EventName.AdClose, null);
+        Assert.Equal(new[] { "once", "next", "next" }, heard);
     }
 
     [Fact]

@@ -51,7 +51,10 @@ public class PlayTests
     {
         using (Session s = new Session())
         {
-            s.Run("tap btn_Start", "swipe up", "swipe right", "swipe down", "swipe left", "tap btn_Next");
+            s.Run("tap btn_Start", "swipe up", "swipe right", "swipe down", "swipe left");
+            Texture effectTexture = GameObject.Find("ComplateEffect").GetComponent<UnityEngine.UI.RawImage>().texture;
+            s.Run("tap btn_Next");
+            Assert.True(effectTexture == null);
             Assert.Contains("lbl_ActionLevel \"Level 2\"", s.Show());
             Assert.Equal(7, Singleton.Instance.m_SceneBuild.listAction.Count);
 
