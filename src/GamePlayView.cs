@@ -84,7 +84,6 @@ public class GamePlayView : ViewBase
         if (data != null && data.adSite == "SkipLevel") {
             btn_SkipLevel.interactable = true;
             btn_SkipLevel.gameObject.SetActive(false);
-            m_GamePlayUI.ShowSkipInvoke();
         }
     }
 
