@@ -163,6 +163,7 @@ namespace UnityEngine
         public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
         public static float value { get { return (float)s_Random.NextDouble(); } }
+        public static void InitState(int seed) { s_Random = new System.Random(seed); }
     }
 
     public struct Color
