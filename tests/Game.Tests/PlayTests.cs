@@ -109,11 +109,10 @@ public class PlayTests
     [Fact]
     public void HittingAWallSidePlaysItsAnimationDustAndTheMowerHitBack()
     {
+        // This seed leaves the wall cell above the start a plain wall, not a barrel or a box.
+        Random.InitState(1);
         using (Session s = new Session())
         {
-            // This seed leaves the wall cell above the start a plain wall, not a barrel or a box.
-            Random.InitState(1);
-            s.Restart();
             s.Run("tap btn_Start", "swipe left");
             Assert.DoesNotContain("[animator", s.Show());
             Input.QueueSwipe(new Vector2(0, 1));
