@@ -24,7 +24,7 @@ public class ComponentTests
             GameObject list = new GameObject("List");
             UILoopList loop = list.AddComponent<UILoopList>();
             GameObject[] rows = { Row(list.transform, "row0"), Row(list.transform, "row1"), Row(list.transform, "row2") };
-            list.AddComponent<UILoopListEzample>().uiList = loop;
+            list.AddComponent<UILoopListExample>().uiList = loop;
             Engine.RunFrames(1);
             Assert.Equal(1, rows[1].GetComponent<UILoopItem>().GetData());
             Assert.Equal(rows[2], rows[2].GetComponent<UILoopItem>().itemObject);

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-public class UILoopListEzample : MonoBehaviour
+public class UILoopListExample : MonoBehaviour
 {
     public UILoopList uiList;
    
