@@ -15,13 +15,13 @@ public class CameraControl : MonoBehaviour
     public float OffsetZ = -5.5f;
     public bool isNeedDamping = true;
     public float damping = 1;
-    GameObject targent;
+    GameObject target;
 
     //初始化摄像机;
-    public void Init(GameObject targent, int width = 0)
+    public void Init(GameObject target, int width = 0)
     {
         Debug.Log(width);
-        this.targent = targent;
+        this.target = target;
         m_CameraBeginPos = transform.localPosition;
         // Only the scene named "StartUp" gets the close view; every other scene starts with
         // bigCameraData.
@@ -70,13 +70,13 @@ public class CameraControl : MonoBehaviour
     }
     private void FixedUpdate()
     {
-        if (targent != null)
+        if (target != null)
         {
             Quaternion rotation = Quaternion.Euler(mY, mX, 0);
             // Orbit offset: rotate (0,0,-distance) by pitch mY and yaw mX, then add target
             // position plus OffsetX/mHeight/OffsetZ. With mX=180, mY=0, distance=10 the rotated
             // part is about (0,0,10), so the camera sits in front of the target looking back.
-            Vector3 position = rotation * new Vector3(0.0f, 0.0f, -distance) + targent.transform.position + new Vector3(OffsetX, mHeight, OffsetZ);
+            Vector3 position = rotation * new Vector3(0.0f, 0.0f, -distance) + target.transform.position + new Vector3(OffsetX, mHeight, OffsetZ);
             if (isNeedDamping)
             {
                 // Lerp factor is Time.deltaTime * damping and is clamped to 1, so the camera

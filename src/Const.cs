@@ -163,7 +163,7 @@ public enum EventName
     Down =10021,
     Left = 10022,
     Right = 10023,
-    AdMoiveEnd =10024,
+    AdMovieEnd =10024,
     AdClose = 10025,
     AdClick =10026,
     AdImpressed =10027,

@@ -8,8 +8,8 @@ public class EffectComplate : MonoBehaviour
     private GameObject m_Pos;
     void Awake()
     {
-        m_Camera = Gutil.FindChirdInParent("Camera",this.transform).GetComponent<Camera>();
-        m_Pos = Gutil.FindChirdInParent("Pos",this.transform);
+        m_Camera = Gutil.FindChildInParent("Camera",this.transform).GetComponent<Camera>();
+        m_Pos = Gutil.FindChildInParent("Pos",this.transform);
         m_Render = new RenderTexture(2048, 2048, 1, RenderTextureFormat.ARGB32);
         m_Camera.targetTexture = m_Render;
     }

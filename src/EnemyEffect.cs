@@ -5,7 +5,7 @@ public class EnemyEffect : MonoBehaviour
     SpriteRenderer image;
     void Awake()
     {
-        image = Gutil.FindChirdInParent("Image", transform).GetComponent<SpriteRenderer>();
+        image = Gutil.FindChildInParent("Image", transform).GetComponent<SpriteRenderer>();
         // The integer Random.Range excludes its maximum, so this picks paint01 to paint05.
         image.sprite = Gutil.GetUISpriteByPath("Sprite/Effect/paint0" + Random.Range(1, 6));
 

@@ -47,7 +47,7 @@ public class GL_DownloadLogic
             {
                 Debug.LogError("~~~广告视频下载成功");
                 byte[] bytes = www.downloadHandler.data;
-                CreatFile(bytes);
+                CreateFile(bytes);
                 Singleton.Instance.m_SmallAdMgr.m_WindowAD.VideoDownloadSuccessful();
             }
         }
@@ -56,7 +56,7 @@ public class GL_DownloadLogic
     /// <summary>
     /// 创建文件
     /// </summary>
-    void CreatFile(byte[] bytes)
+    void CreateFile(byte[] bytes)
     {
         // FileInfo.Create overwrites an existing file. The parent folder must already exist, or it
         // throws.

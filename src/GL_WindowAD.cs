@@ -9,7 +9,7 @@ public class GL_WindowAD
 {
     public SAD_CB_Info _curADInfo;
     public SAD_CB_Info _localADInfo;
-    public SAD_CB_Info _networkADInof;
+    public SAD_CB_Info _networkADInfo;
     public SAD_CB_Infos adLists = new SAD_CB_Infos();
     private SAD_CB_Info selectInfo;
     private List<SAD_Report_Info> _reportList = new List<SAD_Report_Info>();
@@ -34,11 +34,11 @@ public class GL_WindowAD
         _localADInfo.adtype = 0;
     }
 
-    public bool IsLoaclAD(ref SAD_CB_Info info)
+    public bool IsLocalAD(ref SAD_CB_Info info)
     {
-        if (Gutil.IsInternet() && _networkADInof != null)
+        if (Gutil.IsInternet() && _networkADInfo != null)
         {
-            info = _curADInfo = _networkADInof;
+            info = _curADInfo = _networkADInfo;
             return false;
         }
         else
@@ -106,8 +106,8 @@ public class GL_WindowAD
     public void VideoDownloadSuccessful()
     {
         Singleton.Instance.m_SmallAdMgr._windowsADIdentifier = selectInfo.identifier;
-        _networkADInof = selectInfo;
-        _networkADInof.mediaurl = Singleton.Instance.m_SmallAdMgr.m_DownLoadLogic._filePath;
+        _networkADInfo = selectInfo;
+        _networkADInfo.mediaurl = Singleton.Instance.m_SmallAdMgr.m_DownLoadLogic._filePath;
     }
 
     /// <summary>
@@ -129,8 +129,8 @@ public class GL_WindowAD
 
         if(Singleton.Instance.m_SmallAdMgr._windowsADIdentifier == selectInfo.identifier && Singleton.Instance.m_SmallAdMgr.m_DownLoadLogic.IsFileExist())
         {
-            _networkADInof = selectInfo;
-            _networkADInof.mediaurl = Singleton.Instance.m_SmallAdMgr.m_DownLoadLogic._filePath;
+            _networkADInfo = selectInfo;
+            _networkADInfo.mediaurl = Singleton.Instance.m_SmallAdMgr.m_DownLoadLogic._filePath;
         }
         else
         {
@@ -206,7 +206,7 @@ public class SAD_Report_Info
 
     public SAD_Report_Info()
     {
-        appid = Singleton.Instance.m_SmallAdMgr.m_CurpachageName;
+        appid = Singleton.Instance.m_SmallAdMgr.m_CurPackageName;
         createtime = TimeUtil.GetNowTimeFrom1970();
     }
 }

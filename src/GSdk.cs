@@ -130,8 +130,8 @@ public class GSdk : MonoBehaviour
     {
         Debug.Log("onAdPlayCompleted---" + param);
         MyEvent(param, LogEventType.onAdCompleted);
-        Singleton.Instance.m_EventMgr.DisEvent(EventName.AdMoiveEnd, param);
-        // Timers are cancelled after AdMoiveEnd is broadcast, so listeners run first.
+        Singleton.Instance.m_EventMgr.DisEvent(EventName.AdMovieEnd, param);
+        // Timers are cancelled after AdMovieEnd is broadcast, so listeners run first.
         Singleton.Instance.m_TimeUtil.CancelTimerAll();
     }
 

@@ -8,7 +8,7 @@ public class GamePlayUI : MonoBehaviour
 
     void Start()
     {
-        btn_SkipLevel = Gutil.FindChirdInParent("btn_SkipLevel", transform).GetComponent<Button>();
+        btn_SkipLevel = Gutil.FindChildInParent("btn_SkipLevel", transform).GetComponent<Button>();
         ShowSkipInvoke();
     }
     private void ShowSkip() {

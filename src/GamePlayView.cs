@@ -15,10 +15,10 @@ public class GamePlayView : ViewBase
         m_GamePlayUI = Gutil.InstanceGameObject("UI/GamePlayUI",Singleton.Instance.m_UIMgr.GetCanvas().gameObject)
                                     .AddComponent<GamePlayUI>();
 
-        lbl_ActionLevel = Gutil.FindChirdInParent("lbl_ActionLevel",m_GamePlayUI.transform).GetComponent<Text>();
+        lbl_ActionLevel = Gutil.FindChildInParent("lbl_ActionLevel",m_GamePlayUI.transform).GetComponent<Text>();
         lbl_ActionLevel.text = Singleton.Instance.m_GameLanguage.GetInfo(10002,lbl_ActionLevel)+" "+Singleton.Instance.m_GameDataMgr.m_CurActionLevel.ToString();
         
-        btn_SkipLevel = Gutil.FindChirdInParent("btn_SkipLevel",m_GamePlayUI.transform).GetComponent<Button>();
+        btn_SkipLevel = Gutil.FindChildInParent("btn_SkipLevel",m_GamePlayUI.transform).GetComponent<Button>();
         btn_SkipLevel.onClick.AddListener(OnClickSkipLevel);
 
         Singleton.Instance.m_GSdk.AdAvailable("SkipLevel");
@@ -26,17 +26,17 @@ public class GamePlayView : ViewBase
 
     public override void OnRegister() {
         Singleton.Instance.m_EventMgr.AddEvent(EventName.AdRequestCallBack,AdRequestCallBack);
-        Singleton.Instance.m_EventMgr.AddEvent(EventName.AdMoiveEnd,AdMoiveEndCallBack);
+        Singleton.Instance.m_EventMgr.AddEvent(EventName.AdMovieEnd,AdMovieEndCallBack);
         Singleton.Instance.m_EventMgr.AddEvent(EventName.AdClose, AdCloseCallBack);
     }
     public override void OnUnRegister() {
         Singleton.Instance.m_EventMgr.RemoveEvent(EventName.AdRequestCallBack,AdRequestCallBack);
-        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.AdMoiveEnd,AdMoiveEndCallBack);
+        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.AdMovieEnd,AdMovieEndCallBack);
         Singleton.Instance.m_EventMgr.RemoveEvent(EventName.AdClose, AdCloseCallBack);
     }
 
 
-    private void AdMoiveEndCallBack(int id ,object param) {
+    private void AdMovieEndCallBack(int id ,object param) {
         string adSiteJson = (string) param;
         AdsitData data = JsonUtility.FromJson<AdsitData>(adSiteJson);
         if (data != null && data.adSite == "SkipLevel") {

@@ -56,7 +56,7 @@ public class GressItem : MonoBehaviour
         }
 
         isCut = false;
-        destoryCount = 0;
+        destroyCount = 0;
     }
 
     /// <summary>
@@ -90,13 +90,13 @@ public class GressItem : MonoBehaviour
 
     }
 
-    private int destoryCount;
+    private int destroyCount;
     public void MoveEnd()
     {
-        destoryCount++;
+        destroyCount++;
         // Once every blade has reported, the cell is removed. A cell with no blades is removed on
         // the first call.
-        if (destoryCount >= m_GressList.Count)
+        if (destroyCount >= m_GressList.Count)
         {
             ShowEnd();
         }

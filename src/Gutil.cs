@@ -39,7 +39,7 @@ public class Gutil : MonoBehaviour
     /// <param name="name"></param>
     /// <param name="parent"></param>
     /// <returns></returns>
-    public static GameObject FindChirdInParent(string name, Transform parent)
+    public static GameObject FindChildInParent(string name, Transform parent)
     {
         for (int i = 0; i < parent.childCount; i++)
         {
@@ -48,7 +48,7 @@ public class Gutil : MonoBehaviour
                 return parent.GetChild(i).gameObject;
             }
 
-            GameObject temp = FindChirdInParent(name, parent.GetChild(i));
+            GameObject temp = FindChildInParent(name, parent.GetChild(i));
 
             if (temp != null)
             {
@@ -175,15 +175,15 @@ public class Gutil : MonoBehaviour
 
         Vector2 sizeDelta = canvas.GetComponent<RectTransform>().sizeDelta;
         //屏幕坐标
-        Vector2 screePos = (Vector2)Camera.main.WorldToScreenPoint(pos);
-        Vector2 tempScreePos;
+        Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(pos);
+        Vector2 tempScreenPos;
 
-        tempScreePos.x = screePos.x - Screen.width / 2;
-        tempScreePos.y = screePos.y - Screen.height / 2;
+        tempScreenPos.x = screenPos.x - Screen.width / 2;
+        tempScreenPos.y = screenPos.y - Screen.height / 2;
         //UGUI坐标
         Vector2 uguiPos;
-        uguiPos.x = tempScreePos.x / Screen.width * sizeDelta.x;
-        uguiPos.y = tempScreePos.y / Screen.height * sizeDelta.y;
+        uguiPos.x = tempScreenPos.x / Screen.width * sizeDelta.x;
+        uguiPos.y = tempScreenPos.y / Screen.height * sizeDelta.y;
         return uguiPos;
     }
 

@@ -32,7 +32,7 @@ public class LanguageView : ViewBase
     /// whenever that language has a toggle.
     /// </summary>
     private Language m_Language = Language.Cn;
-    public string GetUIPerfabPath
+    public string GetUIPrefabPath
     {
         get
         {
@@ -43,23 +43,23 @@ public class LanguageView : ViewBase
     {
         // The prefab is created under the UI manager's canvas and every child lookup below
         // searches inside this instance, so Exit must destroy it.
-        m_LanguageUI = Gutil.InstanceGameObject(GetUIPerfabPath,Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
-        btn_Ok = Gutil.FindChirdInParent("btn_Ok", m_LanguageUI.transform).GetComponent<Button>();
+        m_LanguageUI = Gutil.InstanceGameObject(GetUIPrefabPath,Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
+        btn_Ok = Gutil.FindChildInParent("btn_Ok", m_LanguageUI.transform).GetComponent<Button>();
         btn_Ok.onClick.AddListener(OnClickOk);
-        btn_Close = Gutil.FindChirdInParent("btn_Close", m_LanguageUI.transform).GetComponent<Button>();
+        btn_Close = Gutil.FindChildInParent("btn_Close", m_LanguageUI.transform).GetComponent<Button>();
         btn_Close.onClick.AddListener(OnClickClose);
-        toggle_Cn = Gutil.FindChirdInParent("toggle_Cn", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_En = Gutil.FindChirdInParent("toggle_En", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_NL = Gutil.FindChirdInParent("toggle_NL", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_FR = Gutil.FindChirdInParent("toggle_FR", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_DE = Gutil.FindChirdInParent("toggle_DE", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_IT = Gutil.FindChirdInParent("toggle_IT", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_ML = Gutil.FindChirdInParent("toggle_ML", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_PT = Gutil.FindChirdInParent("toggle_PT", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_XB = Gutil.FindChirdInParent("toggle_XB", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_TW = Gutil.FindChirdInParent("toggle_TW", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_JP = Gutil.FindChirdInParent("toggle_JP", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_HY = Gutil.FindChirdInParent("toggle_HY", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_Cn = Gutil.FindChildInParent("toggle_Cn", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_En = Gutil.FindChildInParent("toggle_En", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_NL = Gutil.FindChildInParent("toggle_NL", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_FR = Gutil.FindChildInParent("toggle_FR", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_DE = Gutil.FindChildInParent("toggle_DE", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_IT = Gutil.FindChildInParent("toggle_IT", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_ML = Gutil.FindChildInParent("toggle_ML", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_PT = Gutil.FindChildInParent("toggle_PT", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_XB = Gutil.FindChildInParent("toggle_XB", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_TW = Gutil.FindChildInParent("toggle_TW", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_JP = Gutil.FindChildInParent("toggle_JP", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_HY = Gutil.FindChildInParent("toggle_HY", m_LanguageUI.transform).GetComponent<Toggle>();
         // All twelve toggles share one handler that rescans every toggle, so the bool argument is
         // never read.
         toggle_Cn.onValueChanged.AddListener(OnValueChange);
@@ -74,8 +74,8 @@ public class LanguageView : ViewBase
         toggle_TW.onValueChanged.AddListener(OnValueChange);
         toggle_JP.onValueChanged.AddListener(OnValueChange);
         toggle_HY.onValueChanged.AddListener(OnValueChange);
-        lbl_Title = Gutil.FindChirdInParent("lbl_Title",m_LanguageUI.transform).GetComponent<Text>();
-        lbl_Ok = Gutil.FindChirdInParent("lbl_Ok",m_LanguageUI.transform).GetComponent<Text>();
+        lbl_Title = Gutil.FindChildInParent("lbl_Title",m_LanguageUI.transform).GetComponent<Text>();
+        lbl_Ok = Gutil.FindChildInParent("lbl_Ok",m_LanguageUI.transform).GetComponent<Text>();
         
         // Turning the current language's toggle on selects it in the UI, and the explicit
         // OnValueChange call refreshes the labels even if the toggle was already on and raised no

@@ -24,11 +24,11 @@ public class MainUI : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        btn_Left = Gutil.FindChirdInParent("btn_Left",transform).GetComponent<UnityEngine.UI.Button>();
+        btn_Left = Gutil.FindChildInParent("btn_Left",transform).GetComponent<UnityEngine.UI.Button>();
         btn_Left.onClick.AddListener(OnClickLeft);
-        btn_Right = Gutil.FindChirdInParent("btn_Right",transform).GetComponent<UnityEngine.UI.Button>();
+        btn_Right = Gutil.FindChildInParent("btn_Right",transform).GetComponent<UnityEngine.UI.Button>();
         btn_Right.onClick.AddListener(OnClickRight);
-        m_GM = Gutil.FindChirdInParent("GM", transform);
+        m_GM = Gutil.FindChildInParent("GM", transform);
     }
 
     void Update()

@@ -33,25 +33,25 @@ public class MainView : ViewBase
         // MainUI is added here at run time, so its Start hooks up the hidden tap buttons on this
         // same instance.
         m_MainUI = Gutil.InstanceGameObject("UI/MainUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject).AddComponent<MainUI>();
-        btn_Start = Gutil.FindChirdInParent("btn_Start", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
+        btn_Start = Gutil.FindChildInParent("btn_Start", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
         btn_Start.onClick.AddListener(OnClickStart);
-        btn_NoAds = Gutil.FindChirdInParent("btn_NoAds", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
+        btn_NoAds = Gutil.FindChildInParent("btn_NoAds", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
         btn_NoAds.onClick.AddListener(OnClickNoAds);
-        btn_Restore = Gutil.FindChirdInParent("btn_Restore", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
+        btn_Restore = Gutil.FindChildInParent("btn_Restore", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
         btn_Restore.onClick.AddListener(OnClickRestore);
-        btn_Sound = Gutil.FindChirdInParent("btn_Sound", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
+        btn_Sound = Gutil.FindChildInParent("btn_Sound", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
         btn_Sound.onClick.AddListener(OnClickSound);
         spr_Sound = btn_Sound.GetComponent<Image>();
-        btn_MobleShake = Gutil.FindChirdInParent("btn_MobleShake", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
+        btn_MobleShake = Gutil.FindChildInParent("btn_MobleShake", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
         btn_MobleShake.onClick.AddListener(OnClickMobleShake);
         spr_MobleShake = btn_MobleShake.GetComponent<Image>();
-        btn_Change = Gutil.FindChirdInParent("btn_Change", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
+        btn_Change = Gutil.FindChildInParent("btn_Change", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
         btn_Change.onClick.AddListener(OnClickChange);
-        btn_Clear = Gutil.FindChirdInParent("btn_Clear", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
+        btn_Clear = Gutil.FindChildInParent("btn_Clear", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
         btn_Clear.onClick.AddListener(OnClickClear);
-        btn_Next = Gutil.FindChirdInParent("btn_Next", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
+        btn_Next = Gutil.FindChildInParent("btn_Next", m_MainUI.transform).GetComponent<UnityEngine.UI.Button>();
         btn_Next.onClick.AddListener(OnClickNext);
-        m_Setting = Gutil.FindChirdInParent("Setting",m_MainUI.transform);
+        m_Setting = Gutil.FindChildInParent("Setting",m_MainUI.transform);
         m_Setting.SetActive(false);
         // The panel slides from x = -701 to 0 over 0.4 s; Play(false) runs begin to end (opening)
         // and Play(true) runs it back (closing).
@@ -59,14 +59,14 @@ public class MainView : ViewBase
         setTween.begin = new Vector3(-701,0,0);
         setTween.end = new Vector3(0, 0, 0); ;
         setTween.costTime = 0.4f;
-        btn_Gdpr = Gutil.FindChirdInParent("btn_Gdpr",m_MainUI.transform).GetComponent<Button>();
+        btn_Gdpr = Gutil.FindChildInParent("btn_Gdpr",m_MainUI.transform).GetComponent<Button>();
         btn_Gdpr.onClick.AddListener(OnClickGdpr);
-        btn_Language = Gutil.FindChirdInParent("btn_Language",m_MainUI.transform).GetComponent<Button>();
+        btn_Language = Gutil.FindChildInParent("btn_Language",m_MainUI.transform).GetComponent<Button>();
         btn_Language.onClick.AddListener(OnClickLanguage);
-        btn_Setting = Gutil.FindChirdInParent("btn_Setting",m_MainUI.transform).GetComponent<Button>();
+        btn_Setting = Gutil.FindChildInParent("btn_Setting",m_MainUI.transform).GetComponent<Button>();
         btn_Setting.onClick.AddListener(OnClickSetting);
-        InputAction = Gutil.FindChirdInParent("InputAction", m_MainUI.transform).GetComponent<UnityEngine.UI.InputField>();
-        spr_Bg = Gutil.FindChirdInParent("Bg",m_MainUI.transform).GetComponent<Image>();
+        InputAction = Gutil.FindChildInParent("InputAction", m_MainUI.transform).GetComponent<UnityEngine.UI.InputField>();
+        spr_Bg = Gutil.FindChildInParent("Bg",m_MainUI.transform).GetComponent<Image>();
         if (Singleton.Instance.m_GameDataMgr.m_IsNoAds)
         {
             btn_NoAds.gameObject.SetActive(false);

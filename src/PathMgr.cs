@@ -23,7 +23,7 @@ public class PathMgr
     /// <summary>
     /// The mower model instantiated under Player's SkinPos.
     /// </summary>
-    public const string pathLandMover = "Perfabs/Goods/Lawn mower_02";
+    public const string pathLawnMower = "Perfabs/Goods/Lawn mower_02";
     public const string pathGround = "Perfabs/Goods/land";
     public const string pathEffectUI = "Perfabs/Effects/E_UI_win";
     /// <summary>

@@ -7,7 +7,7 @@ using UnityEngine;
 public class Player : MonoBehaviour
 {
     private Vector3 beginPos = Vector3.zero;
-    private Vector3 targertPos = Vector3.zero;
+    private Vector3 targetPos = Vector3.zero;
     private Vector3 playerPos = Vector3.zero;
 
     private Vector2Xy m_CurXy = new Vector2Xy();
@@ -36,7 +36,7 @@ public class Player : MonoBehaviour
     float effectContinueTime = 0.2f;
     private float shakeTimer;
     public InputType m_InputType;
-    private InputType m_RemberInputType;
+    private InputType m_RememberInputType;
     private float waitTimer;
     /// <summary>
     /// Splits InputType values into two groups by number. While moving, a change to the other group
@@ -60,16 +60,16 @@ public class Player : MonoBehaviour
         Singleton.Instance.m_EventMgr.AddEvent(EventName.Up, UpCallBack);
         Singleton.Instance.m_EventMgr.AddEvent(EventName.Down, DownCallBack);
         Singleton.Instance.m_EventMgr.AddEvent(EventName.Left, LeftCallBack);
-        Singleton.Instance.m_EventMgr.AddEvent(EventName.Right, RightUpCallBack);
+        Singleton.Instance.m_EventMgr.AddEvent(EventName.Right, RightCallBack);
 
-        m_SkinPos = Gutil.FindChirdInParent("SkinPos", transform);
-        m_CarEffectPos = Gutil.FindChirdInParent("CarEffectPos", transform);
+        m_SkinPos = Gutil.FindChildInParent("SkinPos", transform);
+        m_CarEffectPos = Gutil.FindChildInParent("CarEffectPos", transform);
         UpdateSkin();
 
 
-        m_RayPos1 = Gutil.FindChirdInParent("RayPos1", transform);
-        m_RayPos2 = Gutil.FindChirdInParent("RayPos2", transform);
-        m_RayPos3 = Gutil.FindChirdInParent("RayPos3", transform);
+        m_RayPos1 = Gutil.FindChildInParent("RayPos1", transform);
+        m_RayPos2 = Gutil.FindChildInParent("RayPos2", transform);
+        m_RayPos3 = Gutil.FindChildInParent("RayPos3", transform);
 
         m_RayList.Add(m_RayPos1);
         m_RayList.Add(m_RayPos2);
@@ -91,7 +91,7 @@ public class Player : MonoBehaviour
     {
         if (m_Lawn2 == null)
         {
-            m_Lawn2 = Gutil.InstanceGameObject(PathMgr.pathLandMover, m_SkinPos);
+            m_Lawn2 = Gutil.InstanceGameObject(PathMgr.pathLawnMower, m_SkinPos);
         }
     }
     private void OnDestroy()
@@ -99,7 +99,7 @@ public class Player : MonoBehaviour
         Singleton.Instance.m_EventMgr.RemoveEvent(EventName.Up, UpCallBack);
         Singleton.Instance.m_EventMgr.RemoveEvent(EventName.Down, DownCallBack);
         Singleton.Instance.m_EventMgr.RemoveEvent(EventName.Left, LeftCallBack);
-        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.Right, RightUpCallBack);
+        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.Right, RightCallBack);
     }
 
     private void UpCallBack(int id, object param)
@@ -114,7 +114,7 @@ public class Player : MonoBehaviour
     {
         Move(InputType.Left, new Vector3(0, -90, 0));
     }
-    private void RightUpCallBack(int id, object param)
+    private void RightCallBack(int id, object param)
     {
         Move(InputType.Right, new Vector3(0, 90, 0));
     }
@@ -130,7 +130,7 @@ public class Player : MonoBehaviour
                 return;
             }
 
-            m_RemberInputType = inputType;
+            m_RememberInputType = inputType;
 
             if ((int)m_InputType > directionSplit && (int)inputType < directionSplit)//竖直方向缓存处理
             {
@@ -150,13 +150,13 @@ public class Player : MonoBehaviour
         {
             m_InputType = inputType;
             beginPos = transform.localPosition;
-            targertPos = Singleton.Instance.m_SceneBuild.MovePos(m_CurXy, inputType);//计算下一个目标位置
+            targetPos = Singleton.Instance.m_SceneBuild.MovePos(m_CurXy, inputType);//计算下一个目标位置
             m_Lawn2.transform.localEulerAngles = rot;//设置车的朝向
             m_CarEffectPos.transform.localEulerAngles = rot;
             // The position reaches the target at timer 0.5, after distance / (2 × totalSpeed)
             // seconds. For example, 6 units at totalSpeed 3 takes 1 s.
-            speed = Vector3.Distance(beginPos, targertPos) / totalSpeed;
-            m_RemberInputType = InputType.None;
+            speed = Vector3.Distance(beginPos, targetPos) / totalSpeed;
+            m_RememberInputType = InputType.None;
 
             m_IsMove = true;
             timer = 0;
@@ -182,10 +182,10 @@ public class Player : MonoBehaviour
             if (timer <= 0.9f)
             {
                 timer += Time.deltaTime / speed;
-                transform.localPosition = Vector3.Lerp(beginPos, targertPos, timer * 2);
+                transform.localPosition = Vector3.Lerp(beginPos, targetPos, timer * 2);
                 // Snapping timer to 1 ends the move on the next frame. Lerp clamps, so the mower
                 // stays on the target.
-                if (Vector3.Distance(transform.localPosition, targertPos) < 0.1f)
+                if (Vector3.Distance(transform.localPosition, targetPos) < 0.1f)
                 {
                     timer = 1f;
                 }
@@ -197,9 +197,9 @@ public class Player : MonoBehaviour
                 m_IsMove = false;
                 timer = 0;
 
-                if (m_RemberInputType != InputType.None)
+                if (m_RememberInputType != InputType.None)
                 {
-                    Move(m_RemberInputType, dicRot[m_RemberInputType]);
+                    Move(m_RememberInputType, dicRot[m_RememberInputType]);
                 }
             }
             //碰撞逻辑

@@ -13,9 +13,9 @@ public class RateUsView : ViewBase
     public override void Init()
     {
         RateUsUI = Gutil.InstanceGameObject("UI/RateUsUI",Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
-        btn_Close = Gutil.FindChirdInParent("mask",RateUsUI.transform).GetComponent<Button>();
+        btn_Close = Gutil.FindChildInParent("mask",RateUsUI.transform).GetComponent<Button>();
         btn_Close.onClick.AddListener(OnClickClose);
-        btn_ClickStar = Gutil.FindChirdInParent("btn_Click",RateUsUI.transform).GetComponent<Button>();
+        btn_ClickStar = Gutil.FindChildInParent("btn_Click",RateUsUI.transform).GetComponent<Button>();
         btn_ClickStar.onClick.AddListener(OnClickStar);
     }
     public override void Exit()

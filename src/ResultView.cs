@@ -20,19 +20,19 @@ public class ResultView : ViewBase
         //初始化页面
         m_ResultUI = Gutil.InstanceGameObject("UI/ResultUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
 
-        btn_Next = Gutil.FindChirdInParent("btn_Next", m_ResultUI.transform).GetComponent<Button>();
+        btn_Next = Gutil.FindChildInParent("btn_Next", m_ResultUI.transform).GetComponent<Button>();
         btn_Next.onClick.AddListener(OnClickNext);
 
-        btn_Main = Gutil.FindChirdInParent("btn_Main", m_ResultUI.transform).GetComponent<Button>();
+        btn_Main = Gutil.FindChildInParent("btn_Main", m_ResultUI.transform).GetComponent<Button>();
         btn_Main.onClick.AddListener(OnClickMain);
 
-        lbl_ActionLevel = Gutil.FindChirdInParent("lbl_ActionLevel", m_ResultUI.transform).GetComponent<Text>();
+        lbl_ActionLevel = Gutil.FindChildInParent("lbl_ActionLevel", m_ResultUI.transform).GetComponent<Text>();
 
         // The label shows the level just cleared, so it is read before either button increments
         // m_CurActionLevel.
         lbl_ActionLevel.text = Singleton.Instance.m_GameLanguage.GetInfo(10002, lbl_ActionLevel) + " " + Singleton.Instance.m_GameDataMgr.m_CurActionLevel;
-        m_ComplateEffect = Gutil.FindChirdInParent("ComplateEffect", m_ResultUI.transform).GetComponent<RawImage>();
-        m_SmallAdsPos = Gutil.FindChirdInParent("SmallAdsPos", m_ResultUI.transform);
+        m_ComplateEffect = Gutil.FindChildInParent("ComplateEffect", m_ResultUI.transform).GetComponent<RawImage>();
+        m_SmallAdsPos = Gutil.FindChildInParent("SmallAdsPos", m_ResultUI.transform);
 
         InitEffect();
         SmallInitAds();

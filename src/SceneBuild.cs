@@ -180,7 +180,7 @@ public class SceneBuild : MonoBehaviour
 
         // Keys 1 and 2 must both exist, since both lists are read unconditionally for every wall
         // cell.
-        Dictionary<int, List<int>> bucketNumNum = GetBucketNum();
+        Dictionary<int, List<int>> bucketNum = GetBucketNum();
 
         /********build action************/
         for (int row = 0; row < listAction.Count; row++)
@@ -192,17 +192,17 @@ public class SceneBuild : MonoBehaviour
                     // A wall cell gets a barrel (key 1), a box (key 2), or a plain wall; both may
                     // be placed on one cell, but a wall appears only when neither matched.
                     bool moveable = true;
-                    if (bucketNumNum[1].Count > 0)
+                    if (bucketNum[1].Count > 0)
                     {
                         bool removeable = false;
-                        for (int i = 0; i < bucketNumNum[1].Count; i++)
+                        for (int i = 0; i < bucketNum[1].Count; i++)
                         {
                             // Duplicate indices are all removed in this pass, so one cell gets at
                             // most one barrel however often it was picked.
-                            if (bucketNumNum[1][i] == (row * listAction[0].Count + line))
+                            if (bucketNum[1][i] == (row * listAction[0].Count + line))
                             {
                                 removeable = true;
-                                bucketNumNum[1].RemoveAt(i);
+                                bucketNum[1].RemoveAt(i);
                                 i--;
                             }
                         }
@@ -215,15 +215,15 @@ public class SceneBuild : MonoBehaviour
                         }
                     }
 
-                    if (bucketNumNum[2].Count > 0)
+                    if (bucketNum[2].Count > 0)
                     {
                         bool removeable = false;
-                        for (int i = 0; i < bucketNumNum[2].Count; i++)
+                        for (int i = 0; i < bucketNum[2].Count; i++)
                         {
-                            if (bucketNumNum[2][i] == (row * listAction[0].Count + line))
+                            if (bucketNum[2][i] == (row * listAction[0].Count + line))
                             {
                                 removeable = true;
-                                bucketNumNum[2].RemoveAt(i);
+                                bucketNum[2].RemoveAt(i);
                                 i--;
                             }
                         }
@@ -620,9 +620,9 @@ public class SceneBuild : MonoBehaviour
     /// x is the row and y is the column; Up goes to a higher row. There is no bounds check, so the
     /// grid needs a border of '*' around every reachable cell.
     /// </summary>
-    public bool IsCanMove(Vector2Xy indexPos, InputType array)
+    public bool IsCanMove(Vector2Xy indexPos, InputType inputType)
     {
-        switch (array)
+        switch (inputType)
         {
             case InputType.Up:
                 return listAction[indexPos.x + 1][indexPos.y] != "*";
@@ -643,13 +643,13 @@ public class SceneBuild : MonoBehaviour
     /// Slides from the current cell until just before the first '*' in that direction. If the first
     /// cell checked is a wall, target keeps its default value.
     /// </summary>
-    public Vector3 MovePos(Vector2Xy indexPos, InputType array)
+    public Vector3 MovePos(Vector2Xy indexPos, InputType inputType)
     {
         Vector3 pathEnd = Vector3.zero;
 
         Vector2Xy target = new Vector2Xy();
 
-        switch (array)
+        switch (inputType)
         {
             case InputType.Up:
                 for (int i = indexPos.x; i < listAction.Count; i++)

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
 /// Ad test screen built from the UI/SdkTest prefab. lbl_Ads shows ad availability and the
-/// AdMoiveEnd payload.
+/// AdMovieEnd payload.
 /// </summary>
 public class SdkView : ViewBase
 {
@@ -16,19 +16,19 @@ public class SdkView : ViewBase
     public override void Init()
     {
         m_SdkView = Gutil.InstanceGameObject("UI/SdkTest", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
-        btn_GetAd = Gutil.FindChirdInParent("btn_GetAds", m_SdkView.transform).GetComponent<Button>();
+        btn_GetAd = Gutil.FindChildInParent("btn_GetAds", m_SdkView.transform).GetComponent<Button>();
         btn_GetAd.onClick.AddListener(OnClickGetAd);
-        btn_GetAdsbyJo = Gutil.FindChirdInParent("btn_GetAdsbyJo", m_SdkView.transform).GetComponent<Button>();
+        btn_GetAdsbyJo = Gutil.FindChildInParent("btn_GetAdsbyJo", m_SdkView.transform).GetComponent<Button>();
         btn_GetAdsbyJo.onClick.AddListener(OnClickGetAdByJo);
-        btn_ShowAd = Gutil.FindChirdInParent("btn_ShowAd", m_SdkView.transform).GetComponent<Button>();
+        btn_ShowAd = Gutil.FindChildInParent("btn_ShowAd", m_SdkView.transform).GetComponent<Button>();
         btn_ShowAd.onClick.AddListener(OnClickShowAd);
-        btn_IsHaveAds = Gutil.FindChirdInParent("btn_IsHaveAds", m_SdkView.transform).GetComponent<Button>();
+        btn_IsHaveAds = Gutil.FindChildInParent("btn_IsHaveAds", m_SdkView.transform).GetComponent<Button>();
         btn_IsHaveAds.onClick.AddListener(OnClickIsHaveAds);
-        btn_Close = Gutil.FindChirdInParent("btn_Close", m_SdkView.transform).GetComponent<Button>();
+        btn_Close = Gutil.FindChildInParent("btn_Close", m_SdkView.transform).GetComponent<Button>();
         btn_Close.onClick.AddListener(OnClickClose);
-        lbl_Param = Gutil.FindChirdInParent("lbl_Ads", m_SdkView.transform).GetComponent<Text>();
+        lbl_Param = Gutil.FindChildInParent("lbl_Ads", m_SdkView.transform).GetComponent<Text>();
         // This listener is removed in Exit, however the view is closed.
-        Singleton.Instance.m_EventMgr.AddEvent(EventName.AdMoiveEnd, SdkCallBack);
+        Singleton.Instance.m_EventMgr.AddEvent(EventName.AdMovieEnd, SdkCallBack);
     }
 
     private void OnClickGetAd()
@@ -57,7 +57,7 @@ public class SdkView : ViewBase
     public override void Exit()
     {
         Object.Destroy(m_SdkView);
-        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.AdMoiveEnd, SdkCallBack);
+        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.AdMovieEnd, SdkCallBack);
     }
 
     public void SdkCallBack(int id, object param)

@@ -19,10 +19,10 @@ public class SmallAdItem : MonoBehaviour
             return;
 
         isInitRely = true;
-        lbl_Title = Gutil.FindChirdInParent("lbl_Title", transform).GetComponent<Text>();
-        m_LocalVideo = Gutil.FindChirdInParent("LocalVideo", transform).GetComponent<VideoPlayer>();
-        m_NetVideo = Gutil.FindChirdInParent("NetVideo", transform).GetComponent<VideoPlayer>();
-        lbl_PackageName = Gutil.FindChirdInParent("lbl_PackageName", transform).GetComponent<Text>();
+        lbl_Title = Gutil.FindChildInParent("lbl_Title", transform).GetComponent<Text>();
+        m_LocalVideo = Gutil.FindChildInParent("LocalVideo", transform).GetComponent<VideoPlayer>();
+        m_NetVideo = Gutil.FindChildInParent("NetVideo", transform).GetComponent<VideoPlayer>();
+        lbl_PackageName = Gutil.FindChildInParent("lbl_PackageName", transform).GetComponent<Text>();
 
         Button btn_Frame = gameObject.GetComponent<Button>();
         btn_Frame.onClick.AddListener(OnClickAd);
@@ -33,7 +33,7 @@ public class SmallAdItem : MonoBehaviour
         InitRely();
 
         m_Info = null;
-        if (Singleton.Instance.m_SmallAdMgr.m_WindowAD.IsLoaclAD(ref m_Info))
+        if (Singleton.Instance.m_SmallAdMgr.m_WindowAD.IsLocalAD(ref m_Info))
         {
             m_LocalVideo.gameObject.SetActive(true);
             m_NetVideo.gameObject.SetActive(false);

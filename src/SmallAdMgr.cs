@@ -28,11 +28,11 @@ public class SmallAdMgr : MonoBehaviour
     public GL_ServerCommunication m_ServerCommunication = new GL_ServerCommunication();
     public GL_WindowAD m_WindowAD = new GL_WindowAD();
 
-    public string m_CurpachageName = string.Empty;
+    public string m_CurPackageName = string.Empty;
 
     public void Init()
     {
-        m_CurpachageName = SystemData.Instanced.m_PackageName;
+        m_CurPackageName = SystemData.Instanced.m_PackageName;
         m_WindowAD.Init();
         m_DownLoadLogic.Init("SmallAd.mp4");
     }

@@ -34,16 +34,16 @@ public class UIManager
  
 
     private GameObject m_EventSystem; /* EventSystem */
-    private Canvas m_Cavas;
+    private Canvas m_Canvas;
 
     /* 构造函数 */
     public UIManager() {}
 
     /* 初始化 */
     public void Init() {
-        m_Cavas = GameObject.Find("Canvas").GetComponent<Canvas>();
+        m_Canvas = GameObject.Find("Canvas").GetComponent<Canvas>();
         m_EventSystem = GameObject.Find("EventSystem");
-        m_Cavas.transform.parent = Singleton.Instance.transform;
+        m_Canvas.transform.parent = Singleton.Instance.transform;
         m_EventSystem.transform.parent = Singleton.Instance.transform;
     }
 
@@ -94,9 +94,9 @@ public class UIManager
         return null;
     }
     public Canvas GetCanvas() {
-        if (m_Cavas==null) {
-            m_Cavas = GameObject.Find("Canvas").GetComponent<Canvas>();
+        if (m_Canvas==null) {
+            m_Canvas = GameObject.Find("Canvas").GetComponent<Canvas>();
         }
-        return m_Cavas;
+        return m_Canvas;
     }
 }

@@ -90,12 +90,12 @@ public class ServerTests : IClassFixture<ServerFixture>
             Assert.DoesNotContain("~~~广告视频下载成功", log);
             Assert.Contains("FetchAD", log);
             GL_WindowAD ad = Singleton.Instance.m_SmallAdMgr.m_WindowAD;
-            Assert.NotNull(ad._networkADInof);
+            Assert.NotNull(ad._networkADInfo);
 
             // A later ad still downloading: the downloaded one is shown meanwhile.
             ad.CB_FetchAD("{\"datas\":[{\"identifier\":\"later-ad\",\"productid\":\"normerio.bump.ball.thunder.color\",\"mediaurl\":\"http://game-server.example/media/later.mp4\"}]}");
             SAD_CB_Info info = null;
-            Assert.False(ad.IsLoaclAD(ref info));
+            Assert.False(ad.IsLocalAD(ref info));
             Assert.Equal(video, info.mediaurl);
         }
     }
@@ -177,7 +177,7 @@ public class AdTests
             GL_WindowAD ad = Singleton.Instance.m_SmallAdMgr.m_WindowAD;
             ad.CB_FetchAD("{\"datas\":[{\"identifier\":\"other-ad\",\"productid\":\"other.game\",\"mediaurl\":\"http://game-server.example/other.mp4\"}]}");
             SAD_CB_Info info = null;
-            Assert.True(ad.IsLoaclAD(ref info));
+            Assert.True(ad.IsLocalAD(ref info));
             Assert.Equal("Mr.Cannon", info.productname);
         }
     }
