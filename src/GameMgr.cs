@@ -20,7 +20,7 @@ public class GameMgr : MonoBehaviour
                 case GameState.Gaming:
                     break;
                 case GameState.Result:
-                    Singleton.Instance.m_GSdk.MyEvent("WinAction", Singleton.Instance.m_GameDataMgr.m_CurActionLevel.ToString());//过关
+                    Singleton.Instance.m_GSdk.MyEvent(LogEventType.WinAction, Singleton.Instance.m_GameDataMgr.m_CurActionLevel.ToString());//过关
                     break;
             }
         }
@@ -47,7 +47,7 @@ public class GameMgr : MonoBehaviour
             case GameState.Ready:
                 m_GameState = GameState.Gaming;
                 Singleton.Instance.m_GameDataMgr.m_GameTimes++;
-                Singleton.Instance.m_GSdk.MyEvent("PlayAction", Singleton.Instance.m_GameDataMgr.m_CurActionLevel.ToString());//开始游戏
+                Singleton.Instance.m_GSdk.MyEvent(LogEventType.PlayAction, Singleton.Instance.m_GameDataMgr.m_CurActionLevel.ToString());//开始游戏
                 break;
             case GameState.Gaming:
                

@@ -12,7 +12,7 @@ public class GamePlayUI : MonoBehaviour
         ShowSkipInvoke();
     }
     private void ShowSkip() {
-        if (Singleton.Instance.m_GSdk.AdAvailable("SkipLevel")) {
+        if (Singleton.Instance.m_GSdk.AdAvailable(Adsit.SkipLevel)) {
             btn_SkipLevel.gameObject.SetActive(true);
         }
     }

@@ -21,7 +21,7 @@ public class GamePlayView : ViewBase
         btn_SkipLevel = Gutil.FindChildInParent("btn_SkipLevel",m_GamePlayUI.transform).GetComponent<Button>();
         btn_SkipLevel.onClick.AddListener(OnClickSkipLevel);
 
-        Singleton.Instance.m_GSdk.AdAvailable("SkipLevel");
+        Singleton.Instance.m_GSdk.AdAvailable(Adsit.SkipLevel);
     }
 
     public override void OnRegister() {
@@ -39,7 +39,7 @@ public class GamePlayView : ViewBase
     private void AdMovieEndCallBack(int id ,object param) {
         string adSiteJson = (string) param;
         AdsitData data = JsonUtility.FromJson<AdsitData>(adSiteJson);
-        if (data != null && data.adSite == "SkipLevel") {
+        if (data != null && data.adSite == Adsit.SkipLevel) {
             btn_SkipLevel.interactable = true;
             Singleton.Instance.m_GameDataMgr.m_CurActionLevel++;
             //进入下一关
@@ -69,19 +69,19 @@ public class GamePlayView : ViewBase
         string adSiteJson = (string) param;
         AdsitData data = JsonUtility.FromJson<AdsitData>(adSiteJson);
         if (data != null ) {
-            if (data.adSite == "SkipLevel") {
+            if (data.adSite == Adsit.SkipLevel) {
                 btn_SkipLevel.interactable = true;
                 btn_SkipLevel.GetComponent<Image>().material = null;
             }
-            if (data.adSite == "SkipLevel" && data.adReqTime == skipLevelTimer) {
-                Singleton.Instance.m_GSdk.DisplayAd("SkipLevel",skipLevelTimer);
+            if (data.adSite == Adsit.SkipLevel && data.adReqTime == skipLevelTimer) {
+                Singleton.Instance.m_GSdk.DisplayAd(Adsit.SkipLevel,skipLevelTimer);
             }
         }
     }
     public void AdCloseCallBack(int id,object param) {
         string adSiteJson = (string) param;
         AdsitData data = JsonUtility.FromJson<AdsitData>(adSiteJson);
-        if (data != null && data.adSite == "SkipLevel") {
+        if (data != null && data.adSite == Adsit.SkipLevel) {
             btn_SkipLevel.interactable = true;
             btn_SkipLevel.gameObject.SetActive(false);
         }
@@ -93,9 +93,9 @@ public class GamePlayView : ViewBase
 
     private void OnClickSkipLevel() {
         Singleton.Instance.m_MusicMgr.PlayerSoundNormal();
-        if (Singleton.Instance.m_GSdk.AdAvailable("SkipLevel")) {
+        if (Singleton.Instance.m_GSdk.AdAvailable(Adsit.SkipLevel)) {
             btn_SkipLevel.interactable = false;
-            Singleton.Instance.m_GSdk.DisplayAd("SkipLevel");
+            Singleton.Instance.m_GSdk.DisplayAd(Adsit.SkipLevel);
         }
     }
 }

@@ -83,7 +83,7 @@ public class GressItem : MonoBehaviour
 
     public void Play()
     {
-        Singleton.Instance.m_MusicMgr.PlayerSound("Cut2",1);
+        Singleton.Instance.m_MusicMgr.PlayerSound(MusicMgr.Cut2,1);
     }
     void Update()
     {

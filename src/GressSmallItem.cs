@@ -33,6 +33,6 @@ public class GressSmallItem : MonoBehaviour
 
     public void Play()
     {
-        Singleton.Instance.m_MusicMgr.PlayerSound("Cut2",0.7f);
+        Singleton.Instance.m_MusicMgr.PlayerSound(MusicMgr.Cut2,0.7f);
     }
 }

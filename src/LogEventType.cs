@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Event type strings sent as the second argument of GSdk.MyEvent. Values are reported as they are,
-/// so renaming one changes the logged data.
+/// Event strings sent to GSdk.MyEvent. Values are reported as they are, so renaming one changes
+/// the logged data.
 /// </summary>
 public class LogEventType
 {

@@ -119,7 +119,7 @@ public class MainView : ViewBase
         btn_NoAds.gameObject.SetActive(false);
         // Besides hiding the button, the banner ad is hidden right away so the purchase takes
         // effect without a restart.
-        Singleton.Instance.m_GSdk.setAdsiteVisible("Banner",false);
+        Singleton.Instance.m_GSdk.setAdsiteVisible(Adsit.Banner,false);
     }
 
     private void OnClickStart()
@@ -138,11 +138,11 @@ public class MainView : ViewBase
         Singleton.Instance.m_GameDataMgr.m_SoundOpen = !Singleton.Instance.m_GameDataMgr.m_SoundOpen;
         if (Singleton.Instance.m_GameDataMgr.m_SoundOpen)
         {
-            Singleton.Instance.m_GSdk.MyEvent("Setting", "SoundOn");
+            Singleton.Instance.m_GSdk.MyEvent(LogEventName.setting, LogEventType.SoundOn);
         }
         else
         {
-            Singleton.Instance.m_GSdk.MyEvent("Setting", "SoundOff");
+            Singleton.Instance.m_GSdk.MyEvent(LogEventName.setting, LogEventType.SoundOff);
         }
         spr_Sound.sprite = Gutil.GetUISpriteByPath(Singleton.Instance.m_GameDataMgr.m_SoundOpen ? "Sprite/home_page_icon_sound_on" : "Sprite/home_page_icon_sound_off");
     }
@@ -165,10 +165,10 @@ public class MainView : ViewBase
         Singleton.Instance.m_GameDataMgr.m_MobleOpen = !Singleton.Instance.m_GameDataMgr.m_MobleOpen;
         if (Singleton.Instance.m_GameDataMgr.m_MobleOpen )
         {
-             Singleton.Instance.m_GSdk.MyEvent("Setting", "shakeOn");
+             Singleton.Instance.m_GSdk.MyEvent(LogEventName.setting, LogEventType.shakeOn);
         }else
         {
-            Singleton.Instance.m_GSdk.MyEvent("Setting", "shakeOff");
+            Singleton.Instance.m_GSdk.MyEvent(LogEventName.setting, LogEventType.shakeOff);
         }
         spr_MobleShake.sprite = Gutil.GetUISpriteByPath(Singleton.Instance.m_GameDataMgr.m_MobleOpen ? "Sprite/home_page_icon_vibration_on" : "Sprite/home_page_icon_vibration_off");
     }

@@ -45,8 +45,8 @@ public class ResultView : ViewBase
                 InitRateUs();
             }
         }
-        Singleton.Instance.m_GSdk.AdAvailable("GameEnd");
-        Singleton.Instance.m_MusicMgr.PlayerSound("victory");
+        Singleton.Instance.m_GSdk.AdAvailable(Adsit.GameEnd);
+        Singleton.Instance.m_MusicMgr.PlayerSound(MusicMgr.victory);
     }
 
     void InitRateUs()
@@ -67,7 +67,7 @@ public class ResultView : ViewBase
         // The RawImage displays the effect's render texture, so the effect must exist before this
         // assignment.
         m_ComplateEffect.texture = effectCom.GetRenderTex();
-        Gutil.InstanceGameObject("Perfabs/Effects/E_UI_win", effectCom.GetPos());
+        Gutil.InstanceGameObject(PathMgr.pathEffectUI, effectCom.GetPos());
     }
     void SmallInitAds()
     {
@@ -102,9 +102,9 @@ public class ResultView : ViewBase
         Singleton.Instance.m_UIMgr.Show(ViewName.GamePlay, new GamePlayView());
         //展示插屏广告幅度
         if (!Singleton.Instance.m_GameDataMgr.m_IsNoAds && Singleton.Instance.m_GameDataMgr.m_GameTimes != 0 &&
-            Singleton.Instance.m_GameDataMgr.m_GameTimes % 3 == 0 && Singleton.Instance.m_GSdk.AdAvailable("GameEnd"))
+            Singleton.Instance.m_GameDataMgr.m_GameTimes % 3 == 0 && Singleton.Instance.m_GSdk.AdAvailable(Adsit.GameEnd))
         {
-            Singleton.Instance.m_GSdk.DisplayAd("GameEnd");
+            Singleton.Instance.m_GSdk.DisplayAd(Adsit.GameEnd);
         }
     }
     void OnClickMain()
@@ -133,9 +133,9 @@ public class ResultView : ViewBase
         Singleton.Instance.m_UIMgr.Show(ViewName.Main, new MainView());
         //展示插屏广告幅度
         if (!Singleton.Instance.m_GameDataMgr.m_IsNoAds && Singleton.Instance.m_GameDataMgr.m_GameTimes != 0 &&
-            Singleton.Instance.m_GameDataMgr.m_GameTimes % 3 == 0 && Singleton.Instance.m_GSdk.AdAvailable("GameEnd"))
+            Singleton.Instance.m_GameDataMgr.m_GameTimes % 3 == 0 && Singleton.Instance.m_GSdk.AdAvailable(Adsit.GameEnd))
         {
-            Singleton.Instance.m_GSdk.DisplayAd("GameEnd");
+            Singleton.Instance.m_GSdk.DisplayAd(Adsit.GameEnd);
         }
     }
 

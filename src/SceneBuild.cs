@@ -167,7 +167,7 @@ public class SceneBuild : MonoBehaviour
 
         if (m_Ground == null)
         {
-            m_Ground = Gutil.InstanceGameObject("Perfabs/Goods/land", m_GroundRoot);
+            m_Ground = Gutil.InstanceGameObject(PathMgr.pathGround, m_GroundRoot);
             // The ground is created once and reused; only its scale and texture tiling change per
             // level.
             m_Ground.transform.localPosition = new Vector3(0, 0.01f, -0.5f);
@@ -265,7 +265,7 @@ public class SceneBuild : MonoBehaviour
                     // several '%' cells the last one wins.
                     if (m_Player == null)
                     {
-                        GameObject playerObj = Gutil.InstanceGameObject("Game/Player/Player", m_ActionMgr);
+                        GameObject playerObj = Gutil.InstanceGameObject(PathMgr.pathPlayer, m_ActionMgr);
                         m_Player = playerObj.AddComponent<Player>();
                     }
                     m_Player.transform.localPosition = ConvertXyToPos(new Vector2Xy(row, line));
@@ -401,7 +401,7 @@ public class SceneBuild : MonoBehaviour
             {
                 id--;
             }
-            GameObject gressObj = Gutil.InstanceGameObject("Perfabs/grass/grass_0" + id, m_GressRoot);
+            GameObject gressObj = Gutil.InstanceGameObject(PathMgr.pathGress + id, m_GressRoot);
             tempItem = gressObj.AddComponent<GressItem>();
             tempItem.Init();
         }
@@ -461,7 +461,7 @@ public class SceneBuild : MonoBehaviour
         }
         else
         {
-            GameObject wallObj = Gutil.InstanceGameObject("Game/Wall/WallItem", m_WallRoot);
+            GameObject wallObj = Gutil.InstanceGameObject(PathMgr.pathWallItem, m_WallRoot);
             tempItem = wallObj.AddComponent<WallItem>();
         }
 
@@ -544,7 +544,7 @@ public class SceneBuild : MonoBehaviour
         }
         else
         {
-            tempItem = Gutil.InstanceGameObject("Perfabs/Well/Wooden barrel_02", m_WallRoot);
+            tempItem = Gutil.InstanceGameObject(PathMgr.pathBucket, m_WallRoot);
         }
 
         if (!m_BucketList.Contains(tempItem))
@@ -584,7 +584,7 @@ public class SceneBuild : MonoBehaviour
         }
         else
         {
-            tempItem = Gutil.InstanceGameObject("Perfabs/Well/case_01", m_WallRoot);
+            tempItem = Gutil.InstanceGameObject(PathMgr.pathBox, m_WallRoot);
         }
 
         if (!m_BoxList.Contains(tempItem))

@@ -16,7 +16,7 @@ public class WallItem : MonoBehaviour
     {
         m_Event = Gutil.InstanceGameObject(pathEvent, gameObject);
 
-        Gutil.InstanceGameObject("Perfabs/Well/Well_002", gameObject);
+        Gutil.InstanceGameObject(PathMgr.pathWell, gameObject);
         m_Ani = gameObject.GetComponentInChildren<Animator>();
 
         Collider[] wallCols = GetComponentsInChildren<Collider>();
@@ -77,7 +77,7 @@ public class WallItem : MonoBehaviour
             }
 
 
-            EffectMgr.Instance.ShowEffect("Perfabs/Effects/E_zhuangjiyanchen", gameObject, Vector3.zero, false);
+            EffectMgr.Instance.ShowEffect(PathMgr.pathEffectHit, gameObject, Vector3.zero, false);
             other.GetComponentInChildren<Animation>().Play("aniHitBack");
         }
 
