@@ -29,6 +29,6 @@ public class AndroidMoble : MonoBehaviour {
     }
 
     public void Shake(long time, int power = 1) {
-        jo.Call("Shake", (object)time, (object)power);
+        jo.Call("Shake", time, power);
     }
 }

@@ -29,8 +29,7 @@ public class ColorHsv
         float h, s, v;
         Color.RGBToHSV(color, out h, out s, out v);
 
-        ColorHsv temp = new ColorHsv(h, s, v);
-        return temp;
+        return new ColorHsv(h, s, v);
     }
     public static Color HSVToRGB(ColorHsv hsv)
     {

@@ -24,11 +24,9 @@ public class GL_DownloadLogic
     /// <param name="path"> 视频地址 </param>
     public void DownloadVideo(string path)
     {
-        string url = path;
-        string filePath = _filePath;
-        _file = new FileInfo(filePath);
+        _file = new FileInfo(_filePath);
         // The coroutine runs on m_SmallAdMgr, so disabling or destroying it ends the download.
-        Singleton.Instance.m_SmallAdMgr.StartCoroutine(DownFile(url));
+        Singleton.Instance.m_SmallAdMgr.StartCoroutine(DownFile(path));
     }
 
     IEnumerator DownFile(string url)

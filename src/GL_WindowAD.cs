@@ -74,7 +74,7 @@ public class GL_WindowAD
         info.os.platformid = 0 ;
         info.os.version =Singleton.Instance.m_GSdk.GetSystemVersion();
         info.app = new Sapp();
-        info.app.appid = SystemData.Instanced.m_PackageName; ;//包名
+        info.app.appid = SystemData.Instanced.m_PackageName;//包名
         info.app.version =Singleton.Instance.m_GSdk.GetAppVersion();
         info.device = new Sdevice();
         info.device.deviceid = Singleton.Instance.m_GSdk.GetDeviceGAID();

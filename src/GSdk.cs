@@ -162,8 +162,7 @@ public class GSdk : MonoBehaviour
     public void setAdsiteVisible(string adSiteStr, bool b)
     {
         // true maps to 0 and false to 1 for changeSiteVisibility.
-        int result = b == true ? 0 : 1;
-        jo.Call("changeSiteVisibility", adSiteStr, result);
+        jo.Call("changeSiteVisibility", adSiteStr, b ? 0 : 1);
     }
 
     public string GetSystemVersion()

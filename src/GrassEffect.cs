@@ -25,7 +25,7 @@ public class GrassEffect : MonoBehaviour
         // Components are fetched every frame, so Init must run before the first Update, or m_grass
         // is null.
         MeshRenderer meshRenderer = m_grass.GetComponent<MeshRenderer>();
-        MeshFilter meshfilter = (MeshFilter)m_grass.GetComponent<MeshFilter>();
+        MeshFilter meshfilter = m_grass.GetComponent<MeshFilter>();
         Mesh instanceMesh = meshfilter.sharedMesh;
         Matrix4x4[] matrices = new Matrix4x4[instanceCount];
         //1、传入需要Instance的mesh,2、如果Mesh中有多个子Mesh，指定Mesh的id,3.第一步中mesh的Material4.需要被Instance的各个mesh的矩阵

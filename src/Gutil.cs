@@ -11,8 +11,7 @@ public class Gutil : MonoBehaviour
     /// </summary>
     public static GameObject InstanceGameObject(string path, GameObject parent)
     {
-        GameObject instance = null;
-        instance = Instantiate(Resources.Load(path) as GameObject, parent.transform);
+        GameObject instance = Instantiate(Resources.Load(path) as GameObject, parent.transform);
         instance.transform.localPosition = Vector3.zero;
         instance.transform.localScale = Vector3.one;
         return instance;
@@ -26,8 +25,7 @@ public class Gutil : MonoBehaviour
     /// <returns></returns>
     public static GameObject InstanceGameObject(GameObject obj, GameObject parent)
     {
-        GameObject instance = null;
-        instance = Instantiate(obj, parent.transform);
+        GameObject instance = Instantiate(obj, parent.transform);
         instance.transform.localPosition = Vector3.zero;
         instance.transform.localScale = Vector3.one;
         return instance;
@@ -96,8 +94,7 @@ public class Gutil : MonoBehaviour
     /// <returns></returns>
     public static Sprite GetUISprite(string spriteName)
     {
-        Sprite tempSprite = null;
-        tempSprite = Resources.Load("Sprite/UI/" + spriteName, typeof(Sprite)) as Sprite;
+        Sprite tempSprite = Resources.Load("Sprite/UI/" + spriteName, typeof(Sprite)) as Sprite;
         if (tempSprite == null)
         {
             Debug.Log("<color=#00FFB5>Sprite</color>" + spriteName + " Not Found!!");
@@ -107,8 +104,7 @@ public class Gutil : MonoBehaviour
 
     public static Sprite GetUISpriteByPath(string spriteName)
     {
-        Sprite tempSprite = null;
-        tempSprite = Resources.Load(spriteName, typeof(Sprite)) as Sprite;
+        Sprite tempSprite = Resources.Load(spriteName, typeof(Sprite)) as Sprite;
         if (tempSprite == null)
         {
             Debug.Log("<color=#00FFB5>Sprite</color>" + spriteName + " Not Found!!");
@@ -175,7 +171,7 @@ public class Gutil : MonoBehaviour
 
         Vector2 sizeDelta = canvas.GetComponent<RectTransform>().sizeDelta;
         //屏幕坐标
-        Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(pos);
+        Vector2 screenPos = Camera.main.WorldToScreenPoint(pos);
         Vector2 tempScreenPos;
 
         tempScreenPos.x = screenPos.x - Screen.width / 2;

@@ -57,7 +57,7 @@ public class MainView : ViewBase
         // and Play(true) runs it back (closing).
         setTween = m_Setting.AddComponent<TweenPosition>();
         setTween.begin = new Vector3(-701,0,0);
-        setTween.end = new Vector3(0, 0, 0); ;
+        setTween.end = new Vector3(0, 0, 0);
         setTween.costTime = 0.4f;
         btn_Gdpr = Gutil.FindChildInParent("btn_Gdpr",m_MainUI.transform).GetComponent<Button>();
         btn_Gdpr.onClick.AddListener(OnClickGdpr);

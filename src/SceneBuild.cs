@@ -645,8 +645,6 @@ public class SceneBuild : MonoBehaviour
     /// </summary>
     public Vector3 MovePos(Vector2Xy indexPos, InputType inputType)
     {
-        Vector3 pathEnd = Vector3.zero;
-
         Vector2Xy target = new Vector2Xy();
 
         switch (inputType)
@@ -698,9 +696,7 @@ public class SceneBuild : MonoBehaviour
                 break;
         }
 
-        pathEnd = ConvertXyToPos(target);
-
-        return pathEnd;
+        return ConvertXyToPos(target);
     }
 
     /// <summary>
@@ -709,23 +705,15 @@ public class SceneBuild : MonoBehaviour
     /// </summary>
     public Vector2Xy ConvertPosToXy(Vector3 pos)
     {
-        Vector2Xy xy = new Vector2Xy();
         Vector3 temPos = pos + new Vector3(listAction[0].Count / 2f - 0.5f, 0, listAction.Count / 2f);
 
-        xy = new Vector2Xy(Mathf.RoundToInt(temPos.z), Mathf.RoundToInt(temPos.x));
-
-        return xy;
+        return new Vector2Xy(Mathf.RoundToInt(temPos.z), Mathf.RoundToInt(temPos.x));
     }
 
     public Vector3 ConvertXyToPos(Vector2Xy xy)
     {
-        Vector3 pos;
-        pos = new Vector3();
-
         // For example, with 10 columns and 20 rows, cell (0,0) maps to (-4.5, 0, -10).
-        pos = new Vector3(xy.y, 0, xy.x) - new Vector3(listAction[xy.x].Count / 2f - 0.5f, 0, listAction.Count / 2f);
-
-        return pos;
+        return new Vector3(xy.y, 0, xy.x) - new Vector3(listAction[xy.x].Count / 2f - 0.5f, 0, listAction.Count / 2f);
     }
 
     /// <summary>

@@ -65,6 +65,6 @@ public class SdkView : ViewBase
         // param must be a non-null string. GSdk forwards the plugin's callback text here
         // unchanged, and any other type makes the cast throw.
         string str = (string)param;
-        lbl_Param.text = str.ToString();
+        lbl_Param.text = str;
     }
 }

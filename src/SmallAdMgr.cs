@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine;
 using System;
 using UnityEngine.UI;
 public class SmallAdMgr : MonoBehaviour
