@@ -21,7 +21,7 @@ public class GL_WindowAD
 
     public void Init()
     {
-        if(Singleton.Instance.m_SmallAdMgr.curWindowADNumber >= 2)
+        if(Singleton.Instance.m_SmallAdMgr.curWindowADNumber >= SmallAdMgr._maxWindowADNumber)
             Singleton.Instance.m_SmallAdMgr.m_DownLoadLogic = new GL_DownloadLogic();
 
         _localADInfo = new SAD_CB_Info();
