@@ -28,10 +28,6 @@ public class GressItem : MonoBehaviour
             {
                 transform.GetChild(i).gameObject.AddComponent<GressSmallItem>();
             }
-            else
-            {
-                transform.GetChild(i).GetComponent<GressSmallItem>();
-            }
 
             m_GressList.Add(transform.GetChild(i).GetComponent<GressSmallItem>());
             m_GressPos.Add(transform.GetChild(i).transform.localPosition);
